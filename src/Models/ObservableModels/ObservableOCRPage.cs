@@ -1,0 +1,36 @@
+using GALTEBEX.CheckInApp.Data.DataTransferObjects;
+using GALTEBEX.CheckInApp.Models.Anmeldung;
+using CommunityToolkit.Mvvm.ComponentModel;
+
+namespace GALTEBEX.CheckInApp.Models.ObservableModels;
+
+/// <summary>
+/// Wraps one OCRPage for binding. Farbe is UI state only: it starts red and is not stored in the
+/// page.
+/// </summary>
+public class ObservableOCRPage : ObservableObject
+{
+    private readonly OCRPage _text;
+    private Color _farbe = Colors.Red;
+
+    public ObservableOCRPage(OCRPage text)
+    {
+        _text = text;
+    }
+
+    public List<OCRLine> lines
+    {
+        get => _text.lines;
+        set => SetProperty(_text.lines, value, _text, (u, n) => u.lines = n);
+    }
+
+    public Color Farbe
+    {
+        get => this._farbe;
+        set
+        {
+            this._farbe = value;
+            OnPropertyChanged(nameof(Farbe));
+        }
+    }
+}

@@ -1,0 +1,17 @@
+using GALTEBEX.CheckInApp.Models.ObservableModels;
+using GALTEBEX.CheckInApp.Models.EntityModels;
+using GALTEBEX.CheckInApp.ViewModels.Proben;
+using GALTEBEX.CheckInApp.Models.CollectionModels;
+
+namespace GALTEBEX.CheckInApp.Pages.Proben;
+
+public partial class ProbenListe : ContentView
+{
+    /// <summary>
+    /// No BindingContext is set here; the compiled bindings expect a ProbenViewModel.
+    /// </summary>
+    public ProbenListe()
+    {
+        InitializeComponent();
+    }
+}
