@@ -71,6 +71,9 @@ public partial class AppShell : Shell
         // Parent is null when the shell is detached, so only attaching triggers the main route.
         if (Parent != null)
         {
+            // The window joins the application only after its page is set, and Shell.Current
+            // finds the shell through it: navigate once the window is created.
+            await Task.Yield();
             await _navigationService.GeheZuMainRoute();
 
         }

@@ -105,7 +105,7 @@ public static class MauiProgram
 
         //VIEWS
         builder.Services.AddTransient<ProbenDetailVorlagenBilder>();
-        builder.Services.AddTransient<ProbenDetailVorlagenOCR, ProbenDetailVorlagenOCRViewModel>();
+        builder.Services.AddTransient<ProbenDetailVorlagenOCR>();
 		//VIEWMODELS
 		builder.Services.AddTransient<ProbenDetailVorlagenOCRViewModel>();
 

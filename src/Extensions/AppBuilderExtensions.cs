@@ -1,5 +1,7 @@
 using GALTEBEX.CheckInApp.Controls;
+#if ANDROID
 using GALTEBEX.CheckInApp.Platforms.Android.Handlers;
+#endif
 
 namespace GALTEBEX.CheckInApp.Extensions;
 
@@ -11,11 +13,13 @@ public static class AppBuilderExtensions
     /// </summary>
     public static MauiAppBuilder UseCheckInApp(this MauiAppBuilder builder)
     {
+#if ANDROID
         builder.ConfigureMauiHandlers(handlers =>
         {
             handlers.AddHandler<NullableDatePicker, NullableDatePickerHandler>();
             handlers.AddHandler<NullableTimePicker, NullableTimePickerHandler>();
         });
+#endif
 
 
         return builder;

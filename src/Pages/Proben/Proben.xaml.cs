@@ -1,4 +1,3 @@
-using GALTEBEX.CheckInApp.Settings;
 using GALTEBEX.CheckInApp.ViewModels.Proben;
 using CommunityToolkit.Maui.Alerts;
 using CommunityToolkit.Maui.Core;

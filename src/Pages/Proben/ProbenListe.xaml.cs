@@ -1,7 +1,5 @@
 using GALTEBEX.CheckInApp.Models.ObservableModels;
-using GALTEBEX.CheckInApp.Models.EntityModels;
 using GALTEBEX.CheckInApp.ViewModels.Proben;
-using GALTEBEX.CheckInApp.Models.CollectionModels;
 
 namespace GALTEBEX.CheckInApp.Pages.Proben;
 

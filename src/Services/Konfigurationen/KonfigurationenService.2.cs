@@ -4,7 +4,7 @@ using System.Threading.Tasks;
 
 namespace GALTEBEX.CheckInApp.Services.Konfigurationen
 {
-    public class KonfigurationenService : IKonfigurationenService
+    public partial class KonfigurationenService : IKonfigurationenService
     {
         private const string WebserviceUrlKey = "webserviceUrl";
         private const string EtikettenDruckerBluetoothMacAdresseKey = "EtikettenDruckerBluetoothMacAdresse";

@@ -4,42 +4,27 @@ using System;
 
 namespace GALTEBEX.CheckInApp.Services.Konfigurationen
 {
-    public class KonfigurationenService : IKonfigurationenService
+    public partial class KonfigurationenService : IKonfigurationenService
     {
-        public Task<string> ErhalteKonfigurationWertAsync(string key)
-        {
-            return Helper.Database.ErhalteKonfigurationWertAsync(key);
-        }
-
-        public Task SpeichereKonfiguration(string key, string value)
-        {
-            return Helper.Database.SpeichereOderUpdateKonfigurationAsync(key, value);
-        }
-
         public Task SpeichereOderUpdateKonfigurationAsync(Konfiguration k)
         {
-            return Helper.Database.SpeichereOderUpdateKonfigurationAsync(k);
+            return _konfigurationenDatabase.SetzeKonfigurationAsync(k.schluessel, k.wert, k.userSpezifisch);
         }
 
         public Task<Konfiguration?> ErhalteKonfigurationAsync(string key)
         {
-            return Helper.Database.ErhalteKonfigurationAsync(key);
+            return _konfigurationenDatabase.ErhalteKonfigurationAsync(key);
         }
 
-        public async Task<string?> GetWebserviceUrlAsync()
+        public async Task<bool> SoretierungIstAsc()
         {
-            var konfig = await ErhalteKonfigurationAsync("webserviceurl_core");
-            return konfig?.Value;
+            return await ErhalteKonfigurationWertAsync("sortierungIstAsc") == bool.TrueString;
         }
 
-        public Task<bool> SoretierungIstAsc()
+        public async Task SetSortierung(string? sortierfeld, bool istAscending)
         {
-            return Helper.Database.SoretierungIstAsc();
-        }
-
-        public Task SetSortierung(string? sortierfeld, bool istAscending)
-        {
-            return Helper.Database.SetSortierung(sortierfeld, istAscending);
+            await SpeichereKonfiguration("sortierfeld", sortierfeld);
+            await SpeichereKonfiguration("sortierungIstAsc", istAscending.ToString());
         }
     }
 }

@@ -3,7 +3,6 @@ using GALTEBEX.CheckInApp.Data.DataTransferObjects;
 using GALTEBEX.CheckInApp.Services.Konfigurationen;
 using GALTEBEX.CheckInApp.Services.Rest;
 using GALTEBEX.CheckInApp.ViewModels.AppShell;
-using GALTEBEX.CheckInApp.Views;
 using Microsoft.Extensions.DependencyInjection;
 using System;
 using System.Collections.Generic;

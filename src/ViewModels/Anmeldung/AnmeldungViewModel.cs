@@ -10,6 +10,7 @@ using GALTEBEX.CheckInApp.Services.Synchronisierung;
 using GALTEBEX.CheckInApp.ViewModels.AppShell;
 using GALTEBEX.CheckInApp.ViewModels.Dialog;
 using CommunityToolkit.Maui.Alerts;
+using CommunityToolkit.Maui.Core;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using Microsoft.Maui.ApplicationModel;

@@ -56,7 +56,7 @@ public partial class AppShellViewModel : ViewModelBase
         // Navigation to the main route runs only after the logout call has completed.
         await AusfuehrenMitBusyFlagAsync(async () =>
         {
-            await _lokaleDatenService.LogoutAsync();
+            await _lokaleDatenService.LogoutAsync(false);
             await _navigationService.GeheZuMainRoute();
         });
     }

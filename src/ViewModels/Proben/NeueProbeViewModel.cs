@@ -2,7 +2,6 @@ using System.Collections.ObjectModel;
 using GALTEBEX.CheckInApp.Data.DataTransferObjects;
 using GALTEBEX.CheckInApp.Services.NetzwerkVerbindung;
 using GALTEBEX.CheckInApp.Services.Proben;
-using GALTEBEX.CheckInApp.Utils;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 

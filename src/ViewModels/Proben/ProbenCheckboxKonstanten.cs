@@ -1,6 +1,5 @@
 using GALTEBEX.CheckInApp.Models.ObservableModels;
 using GALTEBEX.CheckInApp.Services.Proben;
-using GALTEBEX.CheckInApp.Utilities.Extensions;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 

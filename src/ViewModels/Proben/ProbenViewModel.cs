@@ -1,6 +1,7 @@
 #nullable enable
 using GALTEBEX.CheckInApp.Services.Anmeldung;
 using GALTEBEX.CheckInApp.Pages.Proben;
+using GALTEBEX.CheckInApp.Pages.ProbenDetail;
 using GALTEBEX.CheckInApp.Data;
 using System;
 using System.Collections.Generic;
@@ -10,7 +11,6 @@ using GALTEBEX.CheckInApp.Services.Proben;
 using System.Text.RegularExpressions;
 using CommunityToolkit.Maui.Alerts;
 using CommunityToolkit.Maui.Views;
-using GALTEBEX.CheckInApp.Settings;
 using GALTEBEX.CheckInApp.Data.DataTransferObjects;
 using GALTEBEX.CheckInApp.Models.ObservableModels;
 using CommunityToolkit.Mvvm.Messaging;
@@ -24,7 +24,6 @@ using GALTEBEX.CheckInApp.ViewModels.Proben;
 using GALTEBEX.CheckInApp.Services.NetzwerkVerbindung;
 using GALTEBEX.CheckInApp.Services.Navigation;
 using GALTEBEX.CheckInApp.Extensions;
-using GALTEBEX.CheckInApp.Services.Helper;
 
 namespace GALTEBEX.CheckInApp.ViewModels.Proben;
 

@@ -1,11 +1,9 @@
 using GALTEBEX.CheckInApp.Data.DataTransferObjects;
 using GALTEBEX.CheckInApp.Models.ObservableModels;
-using GALTEBEX.CheckInApp.Resources.Strings;
 using GALTEBEX.CheckInApp.Services.Bilder;
 using GALTEBEX.CheckInApp.Services.EtikettenDrucker;
 using GALTEBEX.CheckInApp.Services.Kamera;
 using GALTEBEX.CheckInApp.Services.Proben;
-using GALTEBEX.CheckInApp.Utilities.Extensions;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using Microsoft.Maui.Media;

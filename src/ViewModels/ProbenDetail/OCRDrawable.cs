@@ -5,7 +5,7 @@ namespace GALTEBEX.CheckInApp.ViewModels.ProbenDetail
 {
     public class OCRDrawable : IDrawable
     {
-        public IImage? image { get; set; }
+        public Microsoft.Maui.Graphics.IImage? image { get; set; }
 
         public void Draw(ICanvas canvas, RectF dirtyRect)
         {

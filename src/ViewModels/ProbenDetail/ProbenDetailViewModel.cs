@@ -1,8 +1,6 @@
 using GALTEBEX.CheckInApp.Data.DataTransferObjects;
-using GALTEBEX.CheckInApp.Extensions.HttpClient;
 using GALTEBEX.CheckInApp.Models.ObservableModels;
 using GALTEBEX.CheckInApp.Models.Proben;
-using GALTEBEX.CheckInApp.Models.ProbenDetail;
 using GALTEBEX.CheckInApp.Services.Navigation;
 using GALTEBEX.CheckInApp.Services.PopUp;
 using GALTEBEX.CheckInApp.Services.Proben;
@@ -457,6 +455,7 @@ namespace GALTEBEX.CheckInApp.ViewModels.ProbenDetail
             });
         }
 
+        [RelayCommand]
         public async Task LadeBilderAsync()
         {
             // Loads only while the collection is empty. Photos already added by FotoAufnehmenAsync

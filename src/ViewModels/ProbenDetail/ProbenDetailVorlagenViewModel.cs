@@ -1,6 +1,5 @@
 using GALTEBEX.CheckInApp.Data.DataTransferObjects;
 using GALTEBEX.CheckInApp.Extensions;
-using GALTEBEX.CheckInApp.Helpers.BindableProgressBar;
 using GALTEBEX.CheckInApp.Models.ObservableModels;
 using GALTEBEX.CheckInApp.Models.Proben;
 using GALTEBEX.CheckInApp.Services.Bilder;
@@ -239,65 +238,74 @@ namespace GALTEBEX.CheckInApp.ViewModels.ProbenDetail
                     ergebnis = Eingabe + AusgewaehlteTextVorlage.Text.Trim();
                 }
 
-                if (StringEingabeFeld != null) {
-
-                    // If TextLaenge is null, the comparison is false and nothing is cut. With a
-                    // limit of 5, "Probe kalt" becomes "Probe".
-                    if (ergebnis.Length > StringEingabeFeld.TextLaenge)
-                    {
-                        ergebnis = ergebnis.Substring(0, StringEingabeFeld.TextLaenge.Value);
-
-                        await Toast.Make("Der Text wurde gekürzt, Auswahl war größer als die erlaubte Textlänge von " + StringEingabeFeld.TextLaenge.ToString(), duration: ToastDuration.Short).Show();
-                    }
-                    StringEingabeFeld.Wert = ergebnis;
-
-                } else if (DatumEingabeFeld != null) {
-                    if (ergebnis != null) { 
-
-                        DateTime d;
-                        var culture = new CultureInfo("de-DE");
-                        ergebnis.ToString();
-                        // All spaces are removed, then the whole text must match the German short
-                        // date pattern exactly. Any text already in Eingabe in front of the
-                        // template therefore makes parsing fail.
-                        if (DateTime.TryParseExact(ergebnis.Replace(" ", ""), culture.DateTimeFormat.ShortDatePattern, culture, DateTimeStyles.None, out d))
-                        {
-                            DatumEingabeFeld.Wert = d;
-                        }
-                        else {
-                            await Toast.Make("Es wurde kein Datum erkannt.", duration: ToastDuration.Short).Show();
-                        }
-                    }
-                    
-                } else if (ZeitEingabeFeld != null) {
-                    if (ergebnis != null) { 
-                        string input = ergebnis.ToString() ?? "";
-                        input = input.Replace(" ", "");
-                        // This takes the first h:mm or hh:mm anywhere in the text. "Ankunft 9:05
-                        // Uhr" becomes "Ankunft9:05Uhr", which matches "9:05".
-                        Regex r = new Regex("[0-9]{1,2}:[0-9]{2}");
-                        var matches = r.Matches(input);
-                        if (matches.Count > 0)
-                        {
-                            string str = matches[0].Value;
-                            // A one-digit hour gets a leading zero, because "hh\:mm" needs two
-                            // hour digits. "9:05" becomes "09:05".
-                            if (str.Split(":")[0].Length < 2) {
-                                str = "0" + str;
-                            }
-                            TimeSpan.TryParseExact(str, "hh\\:mm", System.Globalization.CultureInfo.CurrentCulture, out TimeSpan d);
-                            ZeitEingabeFeld.Wert = d;
-                        } else {
-                            await Toast.Make("Es wurde keine Uhrzeit erkannt.", duration: ToastDuration.Short).Show();
-                        }
-                    }
-                }
+                await SchreibeInFeldAsync(ergebnis, StringEingabeFeld, DatumEingabeFeld, ZeitEingabeFeld);
 
                 // This navigates back in every case, including after a failed date or time parse,
                 // once the toast has been shown.
                 await _navigationService.NavigateToAsync("..", null);
 
             });
+        }
+
+        /// <summary>
+        /// Writes the text into whichever of the three fields is set: a text cut to the field's
+        /// length, a German short date, or the first h:mm of the text as a time.
+        /// </summary>
+        public static async Task SchreibeInFeldAsync(string ergebnis, ProbenStringEigenschaft StringEingabeFeld, ProbenDatumEigenschaft DatumEingabeFeld, ProbenZeitEigenschaft ZeitEingabeFeld)
+        {
+            if (StringEingabeFeld != null) {
+
+                // If TextLaenge is null, the comparison is false and nothing is cut. With a
+                // limit of 5, "Probe kalt" becomes "Probe".
+                if (ergebnis.Length > StringEingabeFeld.TextLaenge)
+                {
+                    ergebnis = ergebnis.Substring(0, StringEingabeFeld.TextLaenge.Value);
+
+                    await Toast.Make("Der Text wurde gekürzt, Auswahl war größer als die erlaubte Textlänge von " + StringEingabeFeld.TextLaenge.ToString(), duration: ToastDuration.Short).Show();
+                }
+                StringEingabeFeld.Wert = ergebnis;
+
+            } else if (DatumEingabeFeld != null) {
+                if (ergebnis != null) { 
+
+                    DateTime d;
+                    var culture = new CultureInfo("de-DE");
+                    ergebnis.ToString();
+                    // All spaces are removed, then the whole text must match the German short
+                    // date pattern exactly. Any text already in Eingabe in front of the
+                    // template therefore makes parsing fail.
+                    if (DateTime.TryParseExact(ergebnis.Replace(" ", ""), culture.DateTimeFormat.ShortDatePattern, culture, DateTimeStyles.None, out d))
+                    {
+                        DatumEingabeFeld.Wert = d;
+                    }
+                    else {
+                        await Toast.Make("Es wurde kein Datum erkannt.", duration: ToastDuration.Short).Show();
+                    }
+                }
+                
+            } else if (ZeitEingabeFeld != null) {
+                if (ergebnis != null) { 
+                    string input = ergebnis.ToString() ?? "";
+                    input = input.Replace(" ", "");
+                    // This takes the first h:mm or hh:mm anywhere in the text. "Ankunft 9:05
+                    // Uhr" becomes "Ankunft9:05Uhr", which matches "9:05".
+                    Regex r = new Regex("[0-9]{1,2}:[0-9]{2}");
+                    var matches = r.Matches(input);
+                    if (matches.Count > 0)
+                    {
+                        string str = matches[0].Value;
+                        // A one-digit hour gets a leading zero, because "hh\:mm" needs two
+                        // hour digits. "9:05" becomes "09:05".
+                        if (str.Split(":")[0].Length < 2) {
+                            str = "0" + str;
+                        }
+                        TimeSpan.TryParseExact(str, "hh\\:mm", System.Globalization.CultureInfo.CurrentCulture, out TimeSpan d);
+                        ZeitEingabeFeld.Wert = d;
+                    } else {
+                        await Toast.Make("Es wurde keine Uhrzeit erkannt.", duration: ToastDuration.Short).Show();
+                    }
+                }
+            }
         }
 
         bool CanAddTextvorlage()
