@@ -219,3 +219,13 @@ namespace _Microsoft.Android.Resource.Designer
     {
     }
 }
+
+namespace System.Runtime.CompilerServices
+{
+    /// <summary>Lets the camera's photo type reach into Essentials (see Camera).</summary>
+    [AttributeUsage(AttributeTargets.Assembly, AllowMultiple = true)]
+    public class IgnoresAccessChecksToAttribute(string assemblyName) : Attribute
+    {
+        public string AssemblyName { get; } = assemblyName;
+    }
+}

@@ -3,6 +3,7 @@
 // display, browser (prints the address), camera (copies the image file it is pointed at) and the
 // alert dialogs. Registered through Essentials' internal setters before the app is created.
 using System.Reflection;
+using System.Reflection.Emit;
 using System.Text.Json;
 using Microsoft.Maui.ApplicationModel;
 using Microsoft.Maui.Controls;
@@ -162,7 +163,7 @@ public static class StandInDevice
         }
     }
 
-    class Camera : IMediaPicker
+    public class Camera : IMediaPicker
     {
         public string? ImagePath { get; set; }
 
@@ -173,8 +174,34 @@ public static class StandInDevice
             if (ImagePath == null) return Task.FromResult<FileResult?>(null);
             var ziel = Path.Combine(FileSystem.Current.CacheDirectory, $"IMG_{DateTime.Now:yyyyMMdd_HHmmss_fff}.jpg");
             File.Copy(ImagePath, ziel, true);
-            return Task.FromResult<FileResult?>(new FileResult(ziel));
+            return Task.FromResult<FileResult?>((FileResult)Activator.CreateInstance(FotoTyp.Value, ziel)!);
         }
+
+        public static Task<Stream> OeffneFoto(string pfad) => Task.FromResult<Stream>(File.OpenRead(pfad));
+
+        /// <summary>
+        /// Essentials' FileResult reads its file through a platform method that its net10.0 build
+        /// leaves unimplemented: the camera's photos are of a subclass made here that opens the file.
+        /// </summary>
+        static readonly Lazy<Type> FotoTyp = new(() =>
+        {
+            var assembly = AssemblyBuilder.DefineDynamicAssembly(new AssemblyName("StandInKamera"), AssemblyBuilderAccess.Run);
+            assembly.SetCustomAttribute(new CustomAttributeBuilder(typeof(System.Runtime.CompilerServices.IgnoresAccessChecksToAttribute).GetConstructor([typeof(string)])!, ["Microsoft.Maui.Essentials"]));
+            var typ = assembly.DefineDynamicModule("StandInKamera").DefineType("Foto", TypeAttributes.Public | TypeAttributes.Class, typeof(FileResult));
+            var il = typ.DefineConstructor(MethodAttributes.Public, CallingConventions.Standard, [typeof(string)]).GetILGenerator();
+            il.Emit(OpCodes.Ldarg_0);
+            il.Emit(OpCodes.Ldarg_1);
+            il.Emit(OpCodes.Call, typeof(FileResult).GetConstructor([typeof(string)])!);
+            il.Emit(OpCodes.Ret);
+            var oeffnen = typ.DefineMethod("PlatformOpenReadAsync", MethodAttributes.Assembly | MethodAttributes.Virtual | MethodAttributes.HideBySig, typeof(Task<Stream>), Type.EmptyTypes);
+            il = oeffnen.GetILGenerator();
+            il.Emit(OpCodes.Ldarg_0);
+            il.Emit(OpCodes.Call, typeof(FileBase).GetProperty(nameof(FileBase.FullPath))!.GetMethod!);
+            il.Emit(OpCodes.Call, typeof(Camera).GetMethod(nameof(OeffneFoto))!);
+            il.Emit(OpCodes.Ret);
+            typ.DefineMethodOverride(oeffnen, typeof(FileBase).GetMethod("PlatformOpenReadAsync", BindingFlags.Instance | BindingFlags.NonPublic)!);
+            return typ.CreateType();
+        });
 
         public Task<FileResult?> PickPhotoAsync(MediaPickerOptions? options = null) => throw new NotSupportedException();
         public Task<List<FileResult>> PickPhotosAsync(MediaPickerOptions? options = null) => throw new NotSupportedException();

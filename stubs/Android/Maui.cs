@@ -59,19 +59,44 @@ namespace Microsoft.Maui
             if (Window.Page is Shell shell)
             {
                 shell.Handler = new StandInViewHandler();
+                shell.PropertyChanged += (_, e) =>
+                {
+                    if (e.PropertyName == nameof(Shell.CurrentState))
+                        ZeigeAn(shell);
+                };
                 shell.Navigated += (_, _) => ZeigeAktuelleSeite(shell);
+                ZeigeAn(shell);
                 ZeigeAktuelleSeite(shell);
             }
         }
 
-        /// <summary>What a renderer does after each navigation: creates the current root page, shows it.</summary>
-        static void ZeigeAktuelleSeite(Shell shell)
+        static readonly System.Reflection.MethodInfo sendAppearing = typeof(BaseShellItem).GetMethod("SendAppearing", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)!;
+        static readonly System.Reflection.MethodInfo sendDisappearing = typeof(BaseShellItem).GetMethod("SendDisappearing", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)!;
+        ShellItem? angezeigterEintrag;
+        Page? angezeigteSeite;
+
+        /// <summary>
+        /// What a renderer does when the shell moves: creates the root page of the current item,
+        /// and lets the item or page that is now on the screen appear and the one that left disappear.
+        /// </summary>
+        void ZeigeAn(Shell shell)
         {
-            if (shell.CurrentItem?.CurrentItem?.CurrentItem is not IShellContentController content) return;
-            content.GetOrCreateContent();
-            var page = shell.CurrentPage;
-            Console.WriteLine($"[screen] {shell.CurrentState?.Location} \"{page?.Title}\"");
+            (shell.CurrentItem?.CurrentItem?.CurrentItem as IShellContentController)?.GetOrCreateContent();
+            if (shell.CurrentItem != angezeigterEintrag)
+            {
+                if (angezeigterEintrag != null) sendDisappearing.Invoke(angezeigterEintrag, null);
+                angezeigterEintrag = shell.CurrentItem;
+                if (angezeigterEintrag != null) sendAppearing.Invoke(angezeigterEintrag, null);
+            }
+            else if (shell.CurrentPage != angezeigteSeite)
+            {
+                angezeigteSeite?.SendDisappearing();
+                shell.CurrentPage?.SendAppearing();
+            }
+            angezeigteSeite = shell.CurrentPage;
         }
+
+        static void ZeigeAktuelleSeite(Shell shell) => Console.WriteLine($"[screen] {shell.CurrentState?.Location} \"{shell.CurrentPage?.Title}\"");
 
         class StandInApplicationHandler : ApplicationHandler
         {

@@ -52,7 +52,7 @@ public class PortalServer
         api.MapGet("anmeldung/gueltige-anmeldung", (string? Benutzername, string? Kennwort) => Anmelden(Benutzername, Kennwort));
         api.MapGet("stammdaten", (HttpRequest request, string appguid, int erfassteproben) => Stammdaten(request, appguid));
         api.MapPost("probe/speichern", async (HttpRequest request, string appguid) =>
-            ProbeSpeichern(appguid, await JsonNode.ParseAsync(request.Body)));
+            ProbeSpeichern(appguid, await JsonNode.ParseAsync(request.Body, new JsonNodeOptions { PropertyNameCaseInsensitive = true })));
         api.MapPost("probe/bild-speichern", async (HttpRequest request, string dateiname, int probennr, string appguid) =>
             await BildSpeichern(request, dateiname, probennr, appguid));
         api.MapPost("probe/freigeben", (string appguid, int probennr) => Freigeben(appguid, probennr));

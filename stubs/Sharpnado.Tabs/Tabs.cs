@@ -77,12 +77,29 @@ public class ViewSwitcher : Grid
     }
 }
 
-/// <summary>Creates its TView, which takes the inherited BindingContext.</summary>
+/// <summary>
+/// Creates its TView, which takes the inherited BindingContext, once it is on the screen and
+/// visible, after DelayInMilliseconds; until then it shows an activity indicator.
+/// </summary>
 public class DelayedView<TView> : ContentView where TView : View, new()
 {
+    bool erstellt;
+
     public DelayedView()
     {
-        Content = new TView();
+        Loaded += (_, _) => ErstelleWennSichtbar();
+        PropertyChanged += (_, e) =>
+        {
+            if (e.PropertyName == nameof(IsVisible)) ErstelleWennSichtbar();
+        };
+    }
+
+    void ErstelleWennSichtbar()
+    {
+        if (erstellt || !IsLoaded || !IsVisible) return;
+        erstellt = true;
+        if (UseActivityIndicator) Content = new ActivityIndicator { IsRunning = true, Color = AccentColor };
+        Dispatcher.DispatchDelayed(TimeSpan.FromMilliseconds(DelayInMilliseconds), () => Content = new TView());
     }
 
     public bool Animate { get; set; }

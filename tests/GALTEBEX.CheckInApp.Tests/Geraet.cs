@@ -41,7 +41,11 @@ public static class Geraet
             Looper.Loop();
         }) { IsBackground = true }.Start();
         Activity = activity.Task.Result;
+        angezeigt = Shell.CurrentState.Location.OriginalString;
+        Shell.Navigated += (_, _) => angezeigt = Shell.CurrentState.Location.OriginalString;
     }
+
+    static volatile string? angezeigt;
 
     public static readonly MainActivity Activity;
 
@@ -78,7 +82,11 @@ public static class Geraet
     public static Task<TPopup> WartePopup<TPopup>() where TPopup : Popup
         => Warte(() => Popup.Open.OfType<TPopup>().LastOrDefault(), typeof(TPopup).Name);
 
-    public static Task WarteSeite(string route) => Warte(() => Shell.CurrentState?.Location.OriginalString == route, route);
+    /// <summary>Waits until the page of this route is on the screen and done with its NavigatedTo.</summary>
+    public static Task WarteSeite(string route) => Warte(() =>
+        Shell.CurrentState?.Location.OriginalString == route && angezeigt == route
+        && Shell.CurrentPage?.BindingContext is ViewModels.ViewModelBase { NavigatedToCommand.IsRunning: false },
+        $"{route} (Stand {Shell.CurrentState?.Location}, angezeigt {angezeigt}, Seite {Shell.CurrentPage})");
 
     /// <summary>A tap on the label or element of the popup that shows this text.</summary>
     public static Task Tippe(Popup popup, string text) => AufMain(() =>
@@ -91,6 +99,22 @@ public static class Geraet
                 .Invoke(tap, [element, null]);
     });
 
+    /// <summary>A new sample in the list, its detail page opened as a tap on the list entry does.</summary>
+    public static async Task<ViewModels.ProbenDetail.ProbenDetailViewModel> OeffneNeueProbe(string bezeichnung)
+    {
+        var proben = Dienst<ViewModels.Proben.ProbenViewModel>();
+        var probe = await AufMain(async () =>
+        {
+            var neu = new Models.ObservableModels.ObservableProbe(await Dienst<Services.Proben.IProbenService>().SpeichereProbeAsync(new Data.DataTransferObjects.Probe { Bezeichnung = bezeichnung }));
+            proben.UngesendeteProben.Add(neu);
+            return neu;
+        });
+        await AufMain(() => proben.GeheZuProbenDetailCommand.ExecuteAsync(probe));
+        var vm = (ViewModels.ProbenDetail.ProbenDetailViewModel)(await Warte(() => Shell.CurrentPage as Pages.ProbenDetail.ProbenDetailView, "Detailseite")).BindingContext;
+        await Warte(() => vm.Titel == $"Probe {probe.ProbenNr}", "Probe geladen");
+        return vm;
+    }
+
     public static async Task SpeichereUrl(string url)
     {
         var konfiguration = Dienst<KonfigurationViewModel>();
@@ -101,11 +125,18 @@ public static class Geraet
         });
     }
 
-    /// <summary>Logs in through the login page online; a dialog about the other user is answered with OK.</summary>
-    public static async Task Anmelden(string benutzer = "emuster", string kennwort = "Probe-2026")
+    /// <summary>
+    /// Logs in through the login page online; a dialog about the other user is answered with OK.
+    /// frisch: on a device whose data were wiped first, as a change of user does.
+    /// </summary>
+    public static async Task Anmelden(string benutzer = "emuster", string kennwort = "Probe-2026", bool frisch = false)
     {
         StandInDevice.SetOnline(true);
+        if (frisch)
+            await AufMain(() => Dienst<Services.Anmeldung.IAnmeldungService>().LogoutAsync(true));
         await SpeichereUrl(PortalUrl);
+        await AufMain(() => Shell.GoToAsync("//Anmeldung"));
+        await WarteSeite("//Anmeldung");
         var anmeldung = Dienst<AnmeldungViewModel>();
         var login = AufMain(async () =>
         {

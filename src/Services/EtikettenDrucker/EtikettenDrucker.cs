@@ -26,7 +26,9 @@ namespace GALTEBEX.CheckInApp.Services.EtikettenDrucker
                 return;
             }
 
+#if ANDROID
             await Permissions.RequestAsync<Permissions.Bluetooth>();
+#endif
 
             _connection?.Close();
 
