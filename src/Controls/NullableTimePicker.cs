@@ -35,14 +35,14 @@ public class NullableTimePicker : TimePicker
     {
         base.OnPropertyChanged(propertyName);
 
-        // A picked time is taken over; null is shown as TimeSpan.Zero.
-        if (propertyName == TimeProperty.PropertyName && Time != TimeSpan.Zero)
+        // Time and NullableTime follow each other; an unchanged value raises no further change.
+        if (propertyName == TimeProperty.PropertyName)
         {
             NullableTime = Time;
         }
         else if (propertyName == NullableTimeProperty.PropertyName)
         {
-            Time = NullableTime ?? TimeSpan.Zero;
+            Time = NullableTime;
         }
     }
 }

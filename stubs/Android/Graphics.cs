@@ -18,7 +18,7 @@ namespace Android.Graphics
 
     public class Bitmap : Java.Lang.Object
     {
-        public enum CompressFormat { Jpeg, Png, Webp }
+        public enum CompressFormat { Jpeg }
 
         internal SKBitmap Pixels { get; }
 
@@ -47,11 +47,7 @@ namespace Android.Graphics
             return new Bitmap(ziel);
         }
 
-        public bool Compress(CompressFormat format, int quality, Stream stream)
-        {
-            var skFormat = format switch { CompressFormat.Png => SKEncodedImageFormat.Png, CompressFormat.Webp => SKEncodedImageFormat.Webp, _ => SKEncodedImageFormat.Jpeg };
-            return Pixels.Encode(stream, skFormat, quality);
-        }
+        public bool Compress(CompressFormat format, int quality, Stream stream) => Pixels.Encode(stream, SKEncodedImageFormat.Jpeg, quality);
 
         public Task<bool> CompressAsync(CompressFormat format, int quality, Stream stream) => Task.FromResult(Compress(format, quality, stream));
     }
@@ -67,7 +63,7 @@ namespace Android.Graphics
 
 namespace Android.Media
 {
-    public enum Orientation { Undefined = 0, Normal = 1, Rotate180 = 3, Rotate90 = 6, Rotate270 = 8 }
+    public enum Orientation { Undefined = 0, Rotate180 = 3, Rotate90 = 6, Rotate270 = 8 }
 
     /// <summary>The orientation tag (0x0112) of a JPEG's EXIF block: read, changed, written back.</summary>
     public class ExifInterface : Java.Lang.Object, IDisposable

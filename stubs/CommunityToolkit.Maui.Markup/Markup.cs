@@ -15,26 +15,19 @@ public static class AppBuilderExtensions
 
 public static class ElementExtensions
 {
-    public static TBindable Bind<TBindable>(this TBindable bindable, BindableProperty targetProperty, string path = ".",
-        BindingMode mode = BindingMode.Default, IValueConverter? converter = null, object? converterParameter = null,
-        string? stringFormat = null, object? source = null) where TBindable : BindableObject
+    public static TBindable Bind<TBindable>(this TBindable bindable, BindableProperty targetProperty, string path = ".", object? source = null)
+        where TBindable : BindableObject
     {
-        bindable.SetBinding(targetProperty, new Binding(path, mode, converter, converterParameter, stringFormat, source));
+        bindable.SetBinding(targetProperty, new Binding(path, source: source));
         return bindable;
     }
 
     /// <summary>Binds Command to path on source, and CommandParameter to parameterPath on the element's own BindingContext.</summary>
-    public static TBindable BindCommand<TBindable>(this TBindable bindable, string path, object? source = null, string parameterPath = ".") where TBindable : BindableObject
+    public static TapGestureRecognizer BindCommand(this TapGestureRecognizer gesture, string path, object? source = null, string parameterPath = ".")
     {
-        var (commandProperty, parameterProperty) = bindable switch
-        {
-            TapGestureRecognizer => (TapGestureRecognizer.CommandProperty, TapGestureRecognizer.CommandParameterProperty),
-            Button => (Button.CommandProperty, Button.CommandParameterProperty),
-            _ => throw new NotSupportedException(bindable.GetType().Name)
-        };
-        bindable.SetBinding(commandProperty, new Binding(path, source: source));
-        bindable.SetBinding(parameterProperty, new Binding(parameterPath));
-        return bindable;
+        gesture.SetBinding(TapGestureRecognizer.CommandProperty, new Binding(path, source: source));
+        gesture.SetBinding(TapGestureRecognizer.CommandParameterProperty, new Binding(parameterPath));
+        return gesture;
     }
 
     public static TBindable Row<TBindable>(this TBindable bindable, int row) where TBindable : BindableObject

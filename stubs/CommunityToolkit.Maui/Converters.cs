@@ -10,7 +10,7 @@ public abstract class BaseConverter : IValueConverter, IMarkupExtension<IValueCo
 {
     public abstract object? Convert(object? value, Type targetType, object? parameter, CultureInfo culture);
 
-    public virtual object? ConvertBack(object? value, Type targetType, object? parameter, CultureInfo culture) => throw new NotSupportedException();
+    public object? ConvertBack(object? value, Type targetType, object? parameter, CultureInfo culture) => throw new NotSupportedException();
 
     public IValueConverter ProvideValue(IServiceProvider serviceProvider) => this;
 
@@ -20,8 +20,6 @@ public abstract class BaseConverter : IValueConverter, IMarkupExtension<IValueCo
 public class InvertedBoolConverter : BaseConverter
 {
     public override object? Convert(object? value, Type targetType, object? parameter, CultureInfo culture) => !(bool)value!;
-
-    public override object? ConvertBack(object? value, Type targetType, object? parameter, CultureInfo culture) => !(bool)value!;
 }
 
 public class IsStringNotNullOrEmptyConverter : BaseConverter

@@ -36,13 +36,6 @@ public class Popup : ContentView
         this.result.TrySetResult(result);
     }
 
-    /// <summary>A tap outside the popup, as the device reports it.</summary>
-    public void TapOutside()
-    {
-        if (CanBeDismissedByTappingOutsideOfPopup)
-            Close(ResultWhenUserTapsOutsideOfPopup);
-    }
-
     internal void Show(Page page)
     {
         lock (open)

@@ -9,13 +9,8 @@ namespace MR.Gestures;
 
 public static class AppBuilderExtensions
 {
-    public static bool IstLizenziert { get; private set; }
-
-    public static MauiAppBuilder ConfigureMRGestures(this MauiAppBuilder builder, string licenseKey)
-    {
-        IstLizenziert = false;
-        return builder;
-    }
+    /// <summary>No key is taken as valid; without a touch screen no gesture is raised anyway.</summary>
+    public static MauiAppBuilder ConfigureMRGestures(this MauiAppBuilder builder, string licenseKey) => builder;
 }
 
 public class PinchEventArgs : EventArgs

@@ -86,7 +86,7 @@ public class AnmeldungTests
     [Fact]
     public async Task Anderer_Nutzer_online_loescht_nach_OK_die_Daten_des_alten()
     {
-        await Geraet.Anmelden();
+        await Geraet.Anmelden(frisch: true);
         var probe = await Geraet.AufMain(() => Geraet.Dienst<IProbenService>().SpeichereProbeAsync(new Probe()));
         await ZurAnmeldung();
 

@@ -34,7 +34,7 @@ public class EtikettenDruckerTests
     [Fact]
     public async Task Druckeradresse_wird_geprueft_ohne_Trennzeichen_gespeichert_und_die_Seite_geht_zurueck()
     {
-        await Geraet.Anmelden();
+        await Geraet.Anmelden(frisch: true);
         await Geraet.OeffneNeueProbe("Adresse");
         await Geraet.AufMain(() => Geraet.Shell.GoToAsync("EtikettenDruckerBluetoothMacAdressePage"));
         await Geraet.WarteSeite("//Main/Probenerfassung/ProbenDetailView/EtikettenDruckerBluetoothMacAdressePage");

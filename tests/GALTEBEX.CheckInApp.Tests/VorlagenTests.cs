@@ -91,6 +91,15 @@ public class VorlagenTests
         await Geraet.AufMain(() => Ocr.AendereFarbeCommand.Execute("green"));
         Assert.Equal(Colors.Green, Ocr.ErkannterTextAusOCR.Farbe);
 
+        // Pinching zooms the photo with its boxes, panning moves it.
+        var (scale, x) = (Ocr.Scale, Ocr.TranslationX);
+        await Geraet.AufMain(() =>
+        {
+            Ocr.PinchingCommand.Execute(new MR.Gestures.PinchEventArgs(2));
+            Ocr.PanningCommand.Execute(new MR.Gestures.PanEventArgs(new Point(30, 0)));
+        });
+        Assert.Equal((scale * 2, x + 30), (Ocr.Scale, Ocr.TranslationX));
+
         await Geraet.AufMain(() => Ocr.OCRHinzufuegenCommand.ExecuteAsync(null));
         await Geraet.Warte(() => Geraet.Shell.CurrentPage as ProbenDetailView, "zurück auf der Detailseite");
         Assert.Equal("Probe Charge 4711", vm.Beschreibung.Wert);
@@ -99,7 +108,7 @@ public class VorlagenTests
     [Fact]
     public async Task Texterkennung_entfernt_ein_Wort_wieder_und_lehnt_zu_lange_Texte_ab()
     {
-        await Geraet.Anmelden();
+        await Geraet.Anmelden(frisch: true);
         var vorher = new string('x', 73);
         await OeffneOcr(vorher);
 

@@ -114,7 +114,7 @@ namespace GALTEBEX.CheckInApp.ViewModels.ProbenDetail
 
             using (var datei = File.OpenRead(Path.Combine(FileSystem.AppDataDirectory, Konstanten.BilderOrdnerName, Bild.Pfad)))
             {
-                Drawable = new OCRDrawable { image = PlatformImage.FromStream(datei) };
+                Drawable = new OCRDrawable { image = PlatformImage.FromStream(datei, ImageFormat.Jpeg) };
             }
             Width = Drawable.image.Width;
             Height = Drawable.image.Height;
