@@ -123,7 +123,8 @@ public static class StandInDevice
 
         public DisplayInfo MainDisplayInfo { get; } = new(1080, 2340, 2.625, DisplayOrientation.Portrait, DisplayRotation.Rotation0);
 
-        public event EventHandler<DisplayInfoChangedEventArgs>? MainDisplayInfoChanged;
+        /// <summary>The stand-in phone is never turned or resized.</summary>
+        public event EventHandler<DisplayInfoChangedEventArgs>? MainDisplayInfoChanged { add { } remove { } }
     }
 
     class Storage(string datei) : ISecureStorage

@@ -21,7 +21,7 @@ public class EtikettenDruckerTests
             await Geraet.AufMain(() => vm.BarcodeDruckenCommand.ExecuteAsync(null));
             await Geraet.WarteSeite("//Main/Probenerfassung/ProbenDetailView/EtikettenDruckerBluetoothMacAdressePage");
             await Geraet.AufMain(() => Geraet.Shell.GoToAsync(".."));
-            await Geraet.Warte(() => Geraet.Shell.CurrentPage as ProbenDetailView, "Detailseite");
+            await Geraet.WarteSeite("//Main/Probenerfassung/ProbenDetailView");
         }
 
         Directory.CreateDirectory(Path.Combine(Geraet.DruckerOrdner, "00A0C6112233"));
@@ -51,6 +51,6 @@ public class EtikettenDruckerTests
         Assert.Null(adresse.MacAdresseValidierungsfehler);
         await Geraet.AufMain(() => adresse.SpeichernCommand.ExecuteAsync(null));
         Assert.Equal("00a0C6112233", await Geraet.Dienst<IKonfigurationenService>().GetEtikettenDruckerBluetoothMacAdresseAsync());
-        await Geraet.Warte(() => Geraet.Shell.CurrentPage as ProbenDetailView, "zurück auf der Detailseite");
+        await Geraet.WarteSeite("//Main/Probenerfassung/ProbenDetailView");
     }
 }

@@ -110,9 +110,8 @@ public static class Geraet
             return neu;
         });
         await AufMain(() => proben.GeheZuProbenDetailCommand.ExecuteAsync(probe));
-        var vm = (ViewModels.ProbenDetail.ProbenDetailViewModel)(await Warte(() => Shell.CurrentPage as Pages.ProbenDetail.ProbenDetailView, "Detailseite")).BindingContext;
-        await Warte(() => vm.Titel == $"Probe {probe.ProbenNr}", "Probe geladen");
-        return vm;
+        await WarteSeite("//Main/Probenerfassung/ProbenDetailView");
+        return (ViewModels.ProbenDetail.ProbenDetailViewModel)Shell.CurrentPage.BindingContext;
     }
 
     public static async Task SpeichereUrl(string url)

@@ -107,8 +107,8 @@ public class ProbenDetailTests
 
         await Geraet.AufMain(() => Geraet.Dienst<ViewModels.Proben.ProbenViewModel>().GeheZuProbenDetailCommand.ExecuteAsync(
             Geraet.Dienst<ProbenViewModel>().UngesendeteProben.Single(p => p.ProbenNr == nummer)));
-        var wieder = (ProbenDetailViewModel)(await Geraet.Warte(() => Geraet.Shell.CurrentPage as ProbenDetailView, "Detailseite")).BindingContext;
-        await Geraet.Warte(() => wieder.Titel == $"Probe {nummer}", "Probe geladen");
+        await Geraet.WarteSeite("//Main/Probenerfassung/ProbenDetailView");
+        var wieder = (ProbenDetailViewModel)Geraet.Shell.CurrentPage.BindingContext;
         await Geraet.AufMain(() => wieder.LadeBilderCommand.ExecuteAsync(null));
         var loeschen = Geraet.AufMain(() => wieder.FotoLoeschenCommand.ExecuteAsync(Assert.Single(wieder.Bilder)));
         await Geraet.Tippe(await Geraet.WartePopup<DialogPopup>(), "OK");

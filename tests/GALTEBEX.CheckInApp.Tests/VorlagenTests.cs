@@ -22,7 +22,7 @@ public class VorlagenTests
         var uebersicht = Geraet.Shell.CurrentPage.GetVisualTreeDescendants().OfType<ProbenDetailVorlagenUebersicht>().Single();
         await Geraet.AufMain(() => uebersicht.GetVisualTreeDescendants().OfType<CollectionView>().Single().SelectedItem = vorlagen.TextVorlagen.Single(t => t.Text == text));
         await Geraet.AufMain(() => uebersicht.GetVisualTreeDescendants().OfType<Button>().Single().SendClicked());
-        await Geraet.Warte(() => Geraet.Shell.CurrentPage as ProbenDetailView, "zurück auf der Detailseite");
+        await Geraet.WarteSeite("//Main/Probenerfassung/ProbenDetailView");
     }
 
     [Fact]
@@ -101,7 +101,7 @@ public class VorlagenTests
         Assert.Equal((scale * 2, x + 30), (Ocr.Scale, Ocr.TranslationX));
 
         await Geraet.AufMain(() => Ocr.OCRHinzufuegenCommand.ExecuteAsync(null));
-        await Geraet.Warte(() => Geraet.Shell.CurrentPage as ProbenDetailView, "zurück auf der Detailseite");
+        await Geraet.WarteSeite("//Main/Probenerfassung/ProbenDetailView");
         Assert.Equal("Probe Charge 4711", vm.Beschreibung.Wert);
     }
 
