@@ -24,7 +24,7 @@ public class Popup : ContentView
 
     public object? ResultWhenUserTapsOutsideOfPopup { get; set; }
 
-    public Task<object?> Result => result.Task;
+    internal Task<object?> Result => result.Task;
 
     public void Close(object? result = null)
     {

@@ -21,7 +21,7 @@ namespace CommunityToolkit.Maui.Alerts
         /// <summary>Every text shown so far, oldest first.</summary>
         public static IReadOnlyList<string> Shown { get { lock (shown) return shown.ToList(); } }
 
-        public string Text { get; private init; } = "";
+        string Text { get; init; } = "";
 
         public static IToast Make(string message, ToastDuration duration = ToastDuration.Short, double textSize = 14)
             => new Toast { Text = message };

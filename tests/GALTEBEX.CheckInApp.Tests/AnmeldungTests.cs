@@ -30,8 +30,7 @@ public class AnmeldungTests
     [Fact]
     public async Task Neuer_Nutzer_meldet_sich_online_an_und_erhaelt_Stammdaten()
     {
-        await Geraet.Anmelden("mbeispiel", "Labor-2026");
-        await Geraet.Anmelden("emuster", "Probe-2026");
+        await Geraet.Anmelden("emuster", "Probe-2026", frisch: true);
 
         var shell = Geraet.Dienst<AppShellViewModel>();
         Assert.Equal(5, shell.VerbleibendeProbennummern);

@@ -133,19 +133,32 @@ public class ProbenTests
         StandInDevice.AnswerAlert(true);
         Assert.Contains(Proben.UngesendeteProben, p => p.ProbenNr == 999999);
 
-        // The sent list: select one, remove it from the app after the dialog's OK.
-        await Geraet.AufMain(() => Proben.GesendeteProbenCheckboxWurdeGeklicktCommand.ExecuteAsync(Proben.GesendeteProben.Single(p => p.ProbenNr == erste.ProbenNr)));
-        Assert.True(Proben.GesendeteProbenLoeschenCommand.CanExecute(null));
-        var entfernen = Geraet.AufMain(() => Proben.GesendeteProbenLoeschenCommand.ExecuteAsync(null));
-        await Geraet.Tippe(await Geraet.WartePopup<DialogPopup>(), "OK");
-        await entfernen;
-        Assert.DoesNotContain(Proben.GesendeteProben, p => p.ProbenNr == erste.ProbenNr);
-        Assert.DoesNotContain(await Geraet.Dienst<ProbenDatabase>().HoleProbenAsync(), p => p.ProbenNr == erste.ProbenNr);
-        Assert.Equal(ProbenCheckboxKonstanten.KEINE, Proben.GesendeteSelectionMode);
-
         // The refused sample stays selected until unticked.
         Assert.Equal(ProbenCheckboxKonstanten.ALLE, Proben.UngesendeteSelectionMode);
         await Geraet.AufMain(() => Proben.CheckboxWurdeGeklicktCommand.ExecuteAsync(Proben.UngesendeteProben.Single(p => p.ProbenNr == 999999)));
         Assert.Equal(ProbenCheckboxKonstanten.KEINE, Proben.UngesendeteSelectionMode);
+    }
+
+    [Fact]
+    public async Task Gesendete_Proben_auswaehlen_und_aus_der_App_entfernen()
+    {
+        await Geraet.Anmelden(frisch: true);
+        var gesendet = await Geraet.AufMain(async () =>
+        {
+            var probe = new ObservableProbe(await Geraet.Dienst<IProbenService>().SpeichereProbeAsync(new Probe { Bezeichnung = "Gesendet", gesendet = true }));
+            Proben.GesendeteProben.Add(probe);
+            return probe;
+        });
+        Assert.False(Proben.GesendeteProbenLoeschenCommand.CanExecute(null));
+
+        await Geraet.AufMain(() => Proben.GesendeteProbenCheckboxWurdeGeklicktCommand.ExecuteAsync(gesendet));
+        Assert.Equal(ProbenCheckboxKonstanten.ALLE, Proben.GesendeteSelectionMode);
+        var entfernen = Geraet.AufMain(() => Proben.GesendeteProbenLoeschenCommand.ExecuteAsync(null));
+        await Geraet.Tippe(await Geraet.WartePopup<DialogPopup>(), "OK");
+        await entfernen;
+
+        Assert.DoesNotContain(gesendet, Proben.GesendeteProben);
+        Assert.DoesNotContain(await Geraet.Dienst<ProbenDatabase>().HoleProbenAsync(), p => p.ProbenNr == gesendet.ProbenNr);
+        Assert.Equal(ProbenCheckboxKonstanten.KEINE, Proben.GesendeteSelectionMode);
     }
 }
