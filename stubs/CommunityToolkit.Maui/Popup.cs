@@ -53,7 +53,7 @@ public static class PopupExtensions
 {
     public static void ShowPopup(this Page page, Popup popup) => popup.Show(page);
 
-    public static Task<object?> ShowPopupAsync(this Page page, Popup popup, CancellationToken token = default)
+    public static Task<object?> ShowPopupAsync(this Page page, Popup popup)
     {
         popup.Show(page);
         return popup.Result;

@@ -4,7 +4,7 @@ using CommunityToolkit.Maui.Core;
 
 namespace CommunityToolkit.Maui.Core
 {
-    public enum ToastDuration { Short, Long }
+    public enum ToastDuration { Short }
 
     public interface IToast
     {
