@@ -3,8 +3,11 @@
 // it describes: 1080 x 2340 px, density 2.625, status bar 63 px, navigation bar 126 px.
 namespace Java.Lang
 {
-    public class Object : Android.Runtime.IJavaObject
+    public class Object : Android.Runtime.IJavaObject, IDisposable
     {
+        public virtual void Dispose()
+        {
+        }
     }
 }
 

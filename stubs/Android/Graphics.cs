@@ -50,6 +50,8 @@ namespace Android.Graphics
         public bool Compress(CompressFormat format, int quality, Stream stream) => Pixels.Encode(stream, SKEncodedImageFormat.Jpeg, quality);
 
         public Task<bool> CompressAsync(CompressFormat format, int quality, Stream stream) => Task.FromResult(Compress(format, quality, stream));
+
+        public override void Dispose() => Pixels.Dispose();
     }
 
     public static class BitmapFactory
@@ -66,7 +68,7 @@ namespace Android.Media
     public enum Orientation { Undefined = 0, Rotate180 = 3, Rotate90 = 6, Rotate270 = 8 }
 
     /// <summary>The orientation tag (0x0112) of a JPEG's EXIF block: read, changed, written back.</summary>
-    public class ExifInterface : Java.Lang.Object, IDisposable
+    public class ExifInterface : Java.Lang.Object
     {
         public const string TagOrientation = "Orientation";
 
@@ -111,10 +113,6 @@ namespace Android.Media
                 jpeg = jpeg[..2].Concat(app1).Concat(jpeg[2..]).ToArray();
             }
             File.WriteAllBytes(path, jpeg);
-        }
-
-        public void Dispose()
-        {
         }
 
         static ushort Lese16(byte[] b, int i, bool le) => le ? (ushort)(b[i] | b[i + 1] << 8) : (ushort)(b[i] << 8 | b[i + 1]);

@@ -4,6 +4,7 @@ using GALTEBEX.CheckInApp.Data.DataTransferObjects;
 using GALTEBEX.CheckInApp.Pages.Dialog;
 using GALTEBEX.CheckInApp.Services.Anmeldung;
 using GALTEBEX.CheckInApp.Services.Proben;
+using GALTEBEX.CheckInApp.Services.Rest;
 using GALTEBEX.CheckInApp.ViewModels.Anmeldung;
 using GALTEBEX.CheckInApp.ViewModels.AppShell;
 
@@ -38,7 +39,16 @@ public class AnmeldungTests
         Assert.True(await Geraet.Dienst<IProbenService>().HatVorlagenAsync());
         Assert.Equal("emuster", await Geraet.Dienst<IAnmeldungService>().ErhalteOfflineNutzernameAsync());
         Assert.Contains("Erfolgreich eingeloggt", Toast.Shown);
+        // The offline login keeps a salted hash, not the password's plain SHA-256.
+        var gespeichert = (await Geraet.Dienst<OfflineAnmeldungDatabase>().HoleOfflineAnmeldungAsync()).Passwort;
+        Assert.NotEqual(Sha256("Probe-2026"), gespeichert, StringComparer.OrdinalIgnoreCase);
+
+        // A REST service asked right after it is created waits for its setup.
+        var antwort = await Geraet.AufMain(() => ActivatorUtilities.CreateInstance<RestService>(MauiApplication.Current.Services).AnmeldenAsync("emuster", "Probe-2026"));
+        Assert.NotNull(antwort.AuthToken);
     }
+
+    static string Sha256(string text) => Convert.ToHexString(System.Security.Cryptography.SHA256.HashData(System.Text.Encoding.UTF8.GetBytes(text)));
 
     [Fact]
     public async Task Falsches_Kennwort_zeigt_den_Grund_des_Portals_und_leere_Felder_sperren_den_Login()
@@ -75,6 +85,12 @@ public class AnmeldungTests
             await Login("emuster", "Probe-2026");
             await Geraet.WarteSeite("//Main/Probenerfassung");
             Assert.Contains("Erfolgreich verifiziert", Toast.Shown);
+
+            // A hash stored unsalted by an earlier version still lets the user in.
+            await Geraet.Dienst<OfflineAnmeldungDatabase>().SpeichereOfflineAnmeldungAsync(new OfflineAnmeldung { Benutzername = "emuster", Passwort = Sha256("Probe-2026") });
+            await ZurAnmeldung();
+            await Login("emuster", "Probe-2026");
+            await Geraet.WarteSeite("//Main/Probenerfassung");
         }
         finally
         {

@@ -1,6 +1,7 @@
 using CommunityToolkit.Maui.Alerts;
 using GALTEBEX.CheckInApp.Controls;
 using GALTEBEX.CheckInApp.Data;
+using GALTEBEX.CheckInApp.Extensions.BindingConverter;
 using GALTEBEX.CheckInApp.Pages.Dialog;
 using GALTEBEX.CheckInApp.Pages.ProbenDetail;
 using GALTEBEX.CheckInApp.Pages.ProbenDetail.ProbenDetailFormular;
@@ -52,11 +53,21 @@ public class ProbenDetailTests
     }
 
     [Fact]
+    public void Feldbezeichnung_vor_dem_Laden_der_Bezeichnungen_ist_der_Labelname()
+    {
+        var converter = new ProbenEigenschaftsbezeichnungConverter { LabelName = "Eigenschaften1" };
+        Assert.Equal("Eigenschaften1", converter.Convert(null, typeof(string), null, System.Globalization.CultureInfo.InvariantCulture));
+        Assert.Equal("Verpackung", converter.Convert(new Dictionary<string, string> { ["Eigenschaften1"] = "Verpackung" }, typeof(string), null, System.Globalization.CultureInfo.InvariantCulture));
+    }
+
+    [Fact]
     public async Task Probe_loeschen_entfernt_Probe_und_Bilder()
     {
         await Geraet.Anmelden(frisch: true);
         var vm = await Geraet.OeffneNeueProbe("Weg");
         var nummer = int.Parse(vm.Titel.Split(' ')[1]);
+        var proben = Geraet.Dienst<ProbenViewModel>();
+        await Geraet.AufMain(() => proben.CheckboxWurdeGeklicktCommand.ExecuteAsync(proben.UngesendeteProben.Single(p => p.ProbenNr == nummer)));
         StandInDevice.PointCameraAt(Path.Combine("Daten", "gedreht.jpg"));
         await Geraet.AufMain(() => vm.FotoAufnehmenCommand.ExecuteAsync(null));
         var datei = Path.Combine(FileSystem.AppDataDirectory, "bilder", Assert.Single(vm.Bilder).ErhalteBild().Pfad);
@@ -66,7 +77,9 @@ public class ProbenDetailTests
         await loeschen;
 
         await Geraet.WarteSeite("//Main/Probenerfassung");
-        Assert.DoesNotContain(Geraet.Dienst<ProbenViewModel>().UngesendeteProben, p => p.ProbenNr == nummer);
+        Assert.DoesNotContain(proben.UngesendeteProben, p => p.ProbenNr == nummer);
+        // With the selected sample gone, the button creates a new sample again.
+        Assert.Equal("KEINE", proben.UngesendeteSelectionMode);
         Assert.DoesNotContain(await Geraet.Dienst<ProbenDatabase>().HoleProbenAsync(), p => p.ProbenNr == nummer);
         Assert.Empty(await Geraet.Dienst<BilderDatabase>().HoleBilderZurProbe(nummer));
         Assert.False(File.Exists(datei));

@@ -1,5 +1,6 @@
 using CommunityToolkit.Maui.Alerts;
 using GALTEBEX.CheckInApp.Data;
+using GALTEBEX.CheckInApp.Services.Synchronisierung;
 using GALTEBEX.CheckInApp.ViewModels.AppShell;
 
 namespace GALTEBEX.CheckInApp.Tests;
@@ -28,6 +29,14 @@ public class ShellTests
         Assert.NotEmpty(await Geraet.Dienst<TextvorlagenDatabase>().HoleTextvorlagenAsync("Bezeichnung"));
         Assert.Equal("Verpackung", (await Geraet.Dienst<EigenschaftBezeichnungenDatabase>().HoleEigenschaftBezeichnungenAsync())["Eigenschaften1"]);
         Assert.True(Menue.LetzteSynchronisierung > vorher);
+        Assert.Equal(await Geraet.Dienst<ProbenDatabase>().ErhalteVerbleibendeProbenNummernAsync(), Menue.VerbleibendeProbennummern);
+
+        // The first synchronisation of a freshly started service updates the flyout too.
+        await Geraet.AufMain(async () =>
+        {
+            Menue.VerbleibendeProbennummern = 0;
+            await ActivatorUtilities.CreateInstance<SynchronisierungService>(MauiApplication.Current.Services).SynchronisierenAsync();
+        });
         Assert.Equal(await Geraet.Dienst<ProbenDatabase>().ErhalteVerbleibendeProbenNummernAsync(), Menue.VerbleibendeProbennummern);
     }
 

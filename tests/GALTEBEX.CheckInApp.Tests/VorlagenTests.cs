@@ -46,6 +46,8 @@ public class VorlagenTests
         Assert.Equal("sehr gekühlt"[..10], vm.Temperatur.Wert);
         Assert.StartsWith("Der Text wurde gekürzt", Toast.Shown[^1]);
 
+        // A date or time template replaces the value the field already holds.
+        await Geraet.AufMain(() => (vm.DatumProbenziehung.Wert, vm.ZeitpunktProbenziehung.Wert) = (new DateTime(2026, 11, 30), new TimeSpan(8, 0, 0)));
         vorlagen = await OeffneVorlagen(() => vm.OeffneDatumVorlagenCommand.ExecuteAsync(vm.DatumProbenziehung));
         await FuegeHinzu(vorlagen, "01.12.2026");
         Assert.Equal(new DateTime(2026, 12, 1), vm.DatumProbenziehung.Wert);

@@ -18,10 +18,10 @@ namespace GALTEBEX.CheckInApp.Extensions.BindingConverter
             //nach allererster Konvertierung gilt wert als gesetzt
             if (result.Length > 0) return result;
 
-            var valueType = value.GetType();
+            var valueType = value?.GetType();
 
-            //unbekanntes Objekt, entweder sofort zurück oder falsch konvertiert
-            if (!valueType.IsGenericType || valueType.GetGenericTypeDefinition() != typeof(Dictionary<,>))
+            //unbekanntes oder noch kein Objekt, entweder sofort zurück oder falsch konvertiert
+            if (valueType is null || !valueType.IsGenericType || valueType.GetGenericTypeDefinition() != typeof(Dictionary<,>))
                 return LabelName;
 
             // value must be a Dictionary<string, string>; other dictionary types pass the check

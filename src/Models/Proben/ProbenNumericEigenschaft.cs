@@ -68,7 +68,7 @@ public class ProbenNumericEigenschaft : ObservableObject, IProbenEigenschaft
             // the record keeps its last value, so "12a" leaves it unchanged.
             if(System.Text.RegularExpressions.Regex.IsMatch(_wert, Regex))
             {
-                int.TryParse(value, out result);
+                if (!int.TryParse(value, out result)) result = -1;
             }
 
             if(result > -1)

@@ -15,6 +15,7 @@ public partial class ProbenDetailBilderListe : ContentView
 	{
 		base.OnHandlerChanging(args);
 
-		((GALTEBEX.CheckInApp.ViewModels.ProbenDetail.ProbenDetailViewModel)BindingContext).LadeBilderAsync();
+		if (args.NewHandler is not null)
+			((GALTEBEX.CheckInApp.ViewModels.ProbenDetail.ProbenDetailViewModel)BindingContext).LadeBilderAsync();
 	}
 }

@@ -81,7 +81,7 @@ namespace GALTEBEX.CheckInApp.Services.Anmeldung
                 // Wenn keine Internetverbindung vorhanden ist, dann soll der Nutzer trotzdessen arbeiten können
                 if (!_netzwerkVerbindungService.IstOnline)
                 {
-                    if (istGleicherBenutzer && (offlineAnmeldung.Passwort == _hashingService.ErhaltePasswortHash(password)))
+                    if (istGleicherBenutzer && _hashingService.VerifiziereHash(offlineAnmeldung.Passwort, password))
                     {
                         // Wiederholter Login
                         var gespeicherterToken = await _sicherereLokaleDatenService.GetAuthTokenAsync();

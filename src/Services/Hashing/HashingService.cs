@@ -4,11 +4,14 @@ using System.Text;
 namespace GALTEBEX.CheckInApp.Services.Hashing
 {
     /// <summary>
-    /// Creates an SHA256 hash from a string and verifies
-    /// that a string corresponds to a passed in SHA256 hash string.
+    /// Creates a salted PBKDF2 (SHA256) hash from a string and verifies
+    /// that a string corresponds to a passed in hash string.
     /// </summary>
     public class HashingService : IHashingService
     {
+        private const int SalzLaenge = 16;
+        private const int Iterationen = 600000;
+
         /// <summary>
         /// Creates and verifies the hash value of a password.
         /// </summary>
@@ -17,7 +20,7 @@ namespace GALTEBEX.CheckInApp.Services.Hashing
             string source = passwort;
             using (SHA256 sha256Hash = SHA256.Create())
             {
-                string hash = GetHash(sha256Hash, source);
+                string hash = GetHash(source, RandomNumberGenerator.GetBytes(SalzLaenge));
 
                 Console.WriteLine("Verifying the hash...");
 
@@ -71,12 +74,22 @@ namespace GALTEBEX.CheckInApp.Services.Hashing
         }
 
         /// <summary>
+        /// Compute the salted PBKDF2 hash of a string as "salt:hash" in hexadecimal.
+        /// </summary>
+        private static string GetHash(string input, byte[] salz)
+        {
+            return Convert.ToHexString(salz) + ":" + Convert.ToHexString(Rfc2898DeriveBytes.Pbkdf2(input, salz, Iterationen, HashAlgorithmName.SHA256, 32));
+        }
+
+        /// <summary>
         /// Verify a hash against a string.
         /// </summary>
         private static bool VerifyHash(HashAlgorithm hashAlgorithm, string input, string hash)
         {
-            // Hash the input.
-            var hashOfInput = GetHash(hashAlgorithm, input);
+            // Hash the input with the stored salt; a hash without one was stored unsalted by an
+            // earlier version.
+            var teile = hash.Split(':');
+            var hashOfInput = teile.Length == 2 ? GetHash(input, Convert.FromHexString(teile[0])) : GetHash(hashAlgorithm, input);
 
             // Create a StringComparer an compare the hashes.
             StringComparer comparer = StringComparer.OrdinalIgnoreCase;

@@ -15,7 +15,7 @@ namespace GALTEBEX.CheckInApp.Services.Kamera
     {
         public async Task<byte[]> BildgroesseSkalierenAsync(byte[] bild, float breite)
         {
-            var original = await BitmapFactory.DecodeByteArrayAsync(bild, 0, bild.Length);
+            using var original = await BitmapFactory.DecodeByteArrayAsync(bild, 0, bild.Length);
           
             double hoehe = 0;
 
@@ -43,7 +43,7 @@ namespace GALTEBEX.CheckInApp.Services.Kamera
         {
             using var memoStream = new System.IO.MemoryStream();
 
-            var resizedMap = Bitmap.CreateScaledBitmap(original, (int)breite, (int)hoehe, false);
+            using var resizedMap = Bitmap.CreateScaledBitmap(original, (int)breite, (int)hoehe, false);
 
             if (resizedMap != null)
             {
@@ -80,7 +80,7 @@ namespace GALTEBEX.CheckInApp.Services.Kamera
 
             byte[] imageData = new byte[imageStream.Length];
             imageStream.Read(imageData, 0, (int)imageStream.Length);
-            Bitmap originalImage = BitmapFactory.DecodeByteArray(imageData, 0, imageData.Length);
+            using Bitmap originalImage = BitmapFactory.DecodeByteArray(imageData, 0, imageData.Length);
 
             var matrix = new Matrix();
             //rotate the image
@@ -88,7 +88,7 @@ namespace GALTEBEX.CheckInApp.Services.Kamera
 
             if (originalImage != null)
             {
-                var rotatedImage = Bitmap.CreateBitmap(originalImage, 0, 0, originalImage.Width, originalImage.Height, matrix, true);
+                using var rotatedImage = Bitmap.CreateBitmap(originalImage, 0, 0, originalImage.Width, originalImage.Height, matrix, true);
 
                 if (rotatedImage != null)
                 {

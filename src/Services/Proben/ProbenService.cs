@@ -140,7 +140,7 @@ namespace GALTEBEX.CheckInApp.Services.Proben
             await SpeichereBilderAsync(probe);
             await SpeichereProbeAsync(aktualisierteprobe);
             await _bilderService.LoescheAlleProbenBilderAsync(bilder);
-            return probe;
+            return aktualisierteprobe;
         }
         public async Task<Probe> ProbeAbsendenAlsFreigegebenAsync(Probe probe)
         {
@@ -152,7 +152,7 @@ namespace GALTEBEX.CheckInApp.Services.Proben
             aktualisierteprobe = await _restService.ProbeFreigebenAsync(aktualisierteprobe);
             await SpeichereProbeAsync(aktualisierteprobe);
             await _bilderService.LoescheAlleProbenBilderAsync(bilder);
-            return probe;
+            return aktualisierteprobe;
         }
         public async Task<int> GetAnzahlVerbleibendeProbennummernAsync()
         {

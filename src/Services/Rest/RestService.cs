@@ -19,6 +19,7 @@ namespace GALTEBEX.CheckInApp.Services.Rest
     {
         private RestClient client;
         private GaltebexAuthenticator authenticator;
+        private readonly Task _initialisierung;
         ISichereLokaleDatenService _sichereLokaleDatenService;
         IKonfigurationenService _konfigurationenService;
         IAuthTokenService _tokenService;
@@ -44,8 +45,7 @@ namespace GALTEBEX.CheckInApp.Services.Rest
             _sichereLokaleDatenService = sichereLokaleDatenService;
             _konfigurationenService = konfigurationenService;
             _tokenService = tokenService;
-            Action a = async () => await InitialisiereAsync();
-            a();
+            _initialisierung = InitialisiereAsync();
         }
 
         private async Task InitialisiereAsync()
@@ -62,15 +62,15 @@ namespace GALTEBEX.CheckInApp.Services.Rest
         public async Task PingAsync(string url)
         {
             var options = new RestClientOptions(url);
-            var testClient = new RestClient(options);
+            using var testClient = new RestClient(options);
 
             var request = new RestRequest("ping", Method.Get);
             await testClient.GetAsync(request);
-            testClient.Dispose();
         }
 
         public async Task<AnmeldungErgebnis> AnmeldenAsync(string benutzername, string passwort)
         {
+            await _initialisierung;
             if (client is null)
                 throw new Exception("Es gab einen Fehler.");
 
@@ -84,6 +84,7 @@ namespace GALTEBEX.CheckInApp.Services.Rest
 
         public async Task<SynchronisierungErgebnis> SynchronisierenAsync(int erfassteproben)
         {
+            await _initialisierung;
             if (client is null)
                 throw new Exception("Es gab einen Fehler.");
 
@@ -98,6 +99,7 @@ namespace GALTEBEX.CheckInApp.Services.Rest
 
         public async Task<Probe> ProbeSpeichernAsync(Probe probe)
         {
+            await _initialisierung;
             if (client is null)
                 throw new Exception("Es gab einen Fehler.");
 
@@ -128,6 +130,7 @@ namespace GALTEBEX.CheckInApp.Services.Rest
 
         public async Task<Probe> ProbeFreigebenAsync(Probe probe)
         {
+            await _initialisierung;
             if (client is null)
                 throw new Exception("Es gab einen Fehler.");
 
@@ -157,6 +160,7 @@ namespace GALTEBEX.CheckInApp.Services.Rest
 
         public async Task<bool> BildSpeichernAsync(int probenNr, string dateiname, string pfad)
         {
+            await _initialisierung;
             if (client is null)
                 throw new Exception("Es gab einen Fehler.");
 
@@ -188,6 +192,7 @@ namespace GALTEBEX.CheckInApp.Services.Rest
         }
         public async Task<string?> ErhalteOCRAsync(string pfad)
         {
+            await _initialisierung;
             if (client is null)
                 throw new Exception("Es gab einen Fehler.");
 

@@ -53,8 +53,7 @@ namespace GALTEBEX.CheckInApp.Services.Synchronisierung
             await _eigenschaftBezeichnungenDatabase.SpeichereEigenschaftBezeichnungenAsync(ergebnis.Proben.EigenschaftBezeichnungen);
 
             int verbleibendeProbennummern = await _probenDatabase.ErhalteVerbleibendeProbenNummernAsync();
-            if (_appShellViewModel is not null)
-                _appShellViewModel.VerbleibendeProbennummern = verbleibendeProbennummern;
+            AppShellViewModel.VerbleibendeProbennummern = verbleibendeProbennummern;
             await SetLetzteSynchronisierungAsync(DateTime.Now);
         }
 

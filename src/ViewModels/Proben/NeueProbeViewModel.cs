@@ -2,6 +2,7 @@ using System.Collections.ObjectModel;
 using GALTEBEX.CheckInApp.Data.DataTransferObjects;
 using GALTEBEX.CheckInApp.Services.NetzwerkVerbindung;
 using GALTEBEX.CheckInApp.Services.Proben;
+using CommunityToolkit.Maui.Alerts;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 
@@ -38,9 +39,16 @@ public partial class NeueProbeViewModel : ViewModelBase
 
     private async Task LadeVorlagenAsync()
     {
-        var t = await _probenService.HoleVorlagenAsync();
-        alleVorlagen = t;
-        Vorlagen = new(t);
+        try
+        {
+            var t = await _probenService.HoleVorlagenAsync();
+            alleVorlagen = t;
+            Vorlagen = new(t);
+        }
+        catch
+        {
+            await Toast.Make("Die Vorlagen konnten nicht geladen werden.", CommunityToolkit.Maui.Core.ToastDuration.Short, 14).Show();
+        }
     }
 
     private void aktualisiereVorlagen(IList<Vorlage> auswahl)

@@ -78,9 +78,7 @@ public partial class ProbenViewModel : ViewModelBase
             catch
             {
                 await Toast.Make("Die Proben konnten nicht geladen werden.", CommunityToolkit.Maui.Core.ToastDuration.Short, 14).Show();
-                // The flag is set on failure too, so later navigations do not retry the load, and
-                // the lists keep their previous contents.
-                _anmeldungService.ProbenInitialisiert(true);
+                // The flag stays unset on failure, so the next navigation loads the lists again.
             }
         }
 
@@ -279,10 +277,10 @@ public partial class ProbenViewModel : ViewModelBase
                 {
                     if (obsProbe.ProbenNr == id)
                     {
-                        // Return right after removing, because continuing the foreach over the
-                        // changed collection would throw.
+                        // Leave the loop right after removing, because continuing the foreach over
+                        // the changed collection would throw.
                         UngesendeteProben.RemoveAt(index);
-                        return;
+                        break;
                     }
                     index++;
                 }

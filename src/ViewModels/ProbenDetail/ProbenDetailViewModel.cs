@@ -232,9 +232,8 @@ namespace GALTEBEX.CheckInApp.ViewModels.ProbenDetail
 
             foreach (var element in arr)
             {
-                // A null value is matched as "", so a required field with no value fails. The
-                // value is passed through Regex.Unescape before matching.
-                if (element.Regex != null && !Regex.IsMatch(Regex.Unescape((string)element.Wert ?? ""), element.Regex))
+                // A null value is matched as "", so a required field with no value fails.
+                if (element.Regex != null && !Regex.IsMatch((string)element.Wert ?? "", element.Regex))
                 {
                     return false;
                 }
@@ -358,6 +357,7 @@ namespace GALTEBEX.CheckInApp.ViewModels.ProbenDetail
                 }
                 catch
                 {
+                    geloescht = false;
                     await Toast.Make("Die Probe konnte nicht gelöscht werden", CommunityToolkit.Maui.Core.ToastDuration.Short).Show();
                 }
             });

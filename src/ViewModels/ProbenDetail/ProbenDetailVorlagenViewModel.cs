@@ -233,9 +233,10 @@ namespace GALTEBEX.CheckInApp.ViewModels.ProbenDetail
             {
                 string ergebnis = Eingabe;
                 if (AusgewaehlteTextVorlage != null) {
-                    // The trimmed template is appended directly to the current input with no
-                    // separator, for example "Probe " + " kalt " gives "Probe kalt".
-                    ergebnis = Eingabe + AusgewaehlteTextVorlage.Text.Trim();
+                    // The trimmed template is appended directly to the current text input with no
+                    // separator, for example "Probe " + " kalt " gives "Probe kalt". For a date or
+                    // time it replaces the value shown.
+                    ergebnis = (StringEingabeFeld != null ? Eingabe : "") + AusgewaehlteTextVorlage.Text.Trim();
                 }
 
                 await SchreibeInFeldAsync(ergebnis, StringEingabeFeld, DatumEingabeFeld, ZeitEingabeFeld);
@@ -272,8 +273,8 @@ namespace GALTEBEX.CheckInApp.ViewModels.ProbenDetail
                     var culture = new CultureInfo("de-DE");
                     ergebnis.ToString();
                     // All spaces are removed, then the whole text must match the German short
-                    // date pattern exactly. Any text already in Eingabe in front of the
-                    // template therefore makes parsing fail.
+                    // date pattern exactly. Any other text in front of the date therefore makes
+                    // parsing fail.
                     if (DateTime.TryParseExact(ergebnis.Replace(" ", ""), culture.DateTimeFormat.ShortDatePattern, culture, DateTimeStyles.None, out d))
                     {
                         DatumEingabeFeld.Wert = d;
@@ -299,8 +300,10 @@ namespace GALTEBEX.CheckInApp.ViewModels.ProbenDetail
                         if (str.Split(":")[0].Length < 2) {
                             str = "0" + str;
                         }
-                        TimeSpan.TryParseExact(str, "hh\\:mm", System.Globalization.CultureInfo.CurrentCulture, out TimeSpan d);
-                        ZeitEingabeFeld.Wert = d;
+                        if (TimeSpan.TryParseExact(str, "hh\\:mm", System.Globalization.CultureInfo.CurrentCulture, out TimeSpan d))
+                            ZeitEingabeFeld.Wert = d;
+                        else
+                            await Toast.Make("Es wurde keine Uhrzeit erkannt.", duration: ToastDuration.Short).Show();
                     } else {
                         await Toast.Make("Es wurde keine Uhrzeit erkannt.", duration: ToastDuration.Short).Show();
                     }

@@ -47,6 +47,8 @@ public partial class OCRKasten : ContentView
 	{
 		var absoluteLayout = new AbsoluteLayout();
 		_rectangles = new Dictionary<OCRWord, Rectangle>();
+		// A word selected among the previous boxes is not among the new ones.
+		_ocrWord = null;
 
 		foreach (var zeile in lines)
 		{
@@ -67,7 +69,7 @@ public partial class OCRKasten : ContentView
 					CommandParameter = wort
 				});
 				rectangle.LayoutBounds(wort.bounding)
-					.Bind(Shape.FillProperty, "Farbe");
+					.Bind(Shape.FillProperty, "Farbe", source: this);
 				
 				absoluteLayout.Add(rectangle);
 				// Throws if the same OCRWord key appears twice.

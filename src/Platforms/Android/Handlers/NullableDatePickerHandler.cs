@@ -77,7 +77,7 @@ namespace GALTEBEX.CheckInApp.Platforms.Android.Handlers
                 var date = GetNullableDatePicker().NullableDate ?? DateTime.Today;
                 Dialog = CreateDatePickerDialog(
                     date.Year,
-                    date.Month,
+                    date.Month - 1,
                     date.Day
                 );
             }
