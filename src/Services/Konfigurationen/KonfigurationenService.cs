@@ -1,30 +1,48 @@
 using GALTEBEX.CheckInApp.Data;
 using GALTEBEX.CheckInApp.Data.DataTransferObjects;
-using System;
+using System.Threading.Tasks;
 
 namespace GALTEBEX.CheckInApp.Services.Konfigurationen
 {
     public partial class KonfigurationenService : IKonfigurationenService
     {
-        public Task SpeichereOderUpdateKonfigurationAsync(Konfiguration k)
+        private const string WebserviceUrlKey = "webserviceUrl";
+        private const string EtikettenDruckerBluetoothMacAdresseKey = "EtikettenDruckerBluetoothMacAdresse";
+
+        private readonly KonfigurationenDatabase _konfigurationenDatabase;
+
+        public KonfigurationenService(KonfigurationenDatabase konfigurationenDatabase)
         {
-            return _konfigurationenDatabase.SetzeKonfigurationAsync(k.schluessel, k.wert, k.userSpezifisch);
+            _konfigurationenDatabase = konfigurationenDatabase;
         }
 
-        public Task<Konfiguration?> ErhalteKonfigurationAsync(string key)
+        public async Task<string?> GetWebserviceUrlAsync() => await ErhalteKonfigurationWertAsync(WebserviceUrlKey);
+
+        public async Task SetWebserviceUrlAsync(string wert) => await SpeichereKonfiguration(WebserviceUrlKey, wert);
+
+        public async Task<string?> GetEtikettenDruckerBluetoothMacAdresseAsync() => await ErhalteKonfigurationWertAsync(EtikettenDruckerBluetoothMacAdresseKey);
+
+        public async Task SetEtikettenDruckerBluetoothMacAdresseAsync(string wert) => await SpeichereKonfiguration(EtikettenDruckerBluetoothMacAdresseKey, wert);
+
+        public async Task<string?> ErhalteKonfigurationWertAsync(string schluessel)
         {
-            return _konfigurationenDatabase.ErhalteKonfigurationAsync(key);
+            var konfiguration = await _konfigurationenDatabase.ErhalteKonfigurationAsync(schluessel);
+
+            var webserviceUrl = konfiguration?.wert;
+            if (string.IsNullOrEmpty(webserviceUrl))
+                return null;
+
+            return webserviceUrl;
         }
 
-        public async Task<bool> SoretierungIstAsc()
+        public async Task<Konfiguration> SpeichereKonfiguration(string schluessel, string wert)
         {
-            return await ErhalteKonfigurationWertAsync("sortierungIstAsc") == bool.TrueString;
-        }
+            if (wert is null)
+            {
+                wert = string.Empty;
+            }
 
-        public async Task SetSortierung(string? sortierfeld, bool istAscending)
-        {
-            await SpeichereKonfiguration("sortierfeld", sortierfeld);
-            await SpeichereKonfiguration("sortierungIstAsc", istAscending.ToString());
+            return await _konfigurationenDatabase.SetzeKonfigurationAsync(schluessel, wert, false);
         }
     }
 }

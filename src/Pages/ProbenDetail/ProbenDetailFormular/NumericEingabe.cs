@@ -3,7 +3,6 @@ using CommunityToolkit.Maui.Markup;
 
 namespace GALTEBEX.CheckInApp.Pages.ProbenDetail.ProbenDetailFormular
 {
-	[global::Microsoft.Maui.Controls.Xaml.XamlFilePathAttribute("Pages\\ProbenDetail\\ProbenDetailFormular\\NumericEingabe.xaml")]
 	public class NumericEingabe : global::Microsoft.Maui.Controls.ContentView
 	{
 		/// <summary>
@@ -35,7 +34,6 @@ namespace GALTEBEX.CheckInApp.Pages.ProbenDetail.ProbenDetailFormular
 			Content = eingabeGrid;
 		}
 		
-		[global::System.CodeDom.Compiler.GeneratedCode("Microsoft.Maui.Controls.SourceGen", "1.0.0.0")]
 		private void InitializeComponent()
 		{
 			var nameScope = new global::Microsoft.Maui.Controls.Internals.NameScope();

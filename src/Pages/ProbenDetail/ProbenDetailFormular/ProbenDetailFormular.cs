@@ -3,14 +3,12 @@ using CommunityToolkit.Maui.Markup;
 
 namespace GALTEBEX.CheckInApp.Pages.ProbenDetail.ProbenDetailFormular
 {
-	[global::Microsoft.Maui.Controls.Xaml.XamlFilePathAttribute("Pages\\ProbenDetail\\ProbenDetailFormular\\ProbenDetailFormular.xaml")]
 	public class ProbenDetailFormular : global::Microsoft.Maui.Controls.ContentView
 	{
 		private bool twoColumns;
 		private global::Microsoft.Maui.Controls.Grid Heading;
 		private global::Microsoft.Maui.Controls.ScrollView SingleColumn;
 		private global::Microsoft.Maui.Controls.ScrollView TwoColumns;
-		[global::System.CodeDom.Compiler.GeneratedCode("Microsoft.Maui.Controls.SourceGen", "1.0.0.0")]
 		private global::Microsoft.Maui.Controls.ContentView Probenformular;
 		
 		/// <summary>
@@ -201,7 +199,6 @@ namespace GALTEBEX.CheckInApp.Pages.ProbenDetail.ProbenDetailFormular
 		{
 			global::Microsoft.Maui.Devices.DeviceDisplay.MainDisplayInfoChanged -= DisplayChanged;
 		}
-		[global::System.CodeDom.Compiler.GeneratedCode("Microsoft.Maui.Controls.SourceGen", "1.0.0.0")]
 		[global::System.Diagnostics.CodeAnalysis.MemberNotNull("Probenformular")]
 		private void InitializeComponent()
 		{
