@@ -18,7 +18,7 @@ public abstract class BaseDatabase
     {
         if (datenbankVerbindung == null)
         {
-            datenbankVerbindung = new SQLiteAsyncConnection(Konstanten.DatabasePath, SQLiteOpenFlags.ReadWrite | SQLiteOpenFlags.Create | SQLiteOpenFlags.SharedCache | SQLiteOpenFlags.ProtectionComplete);
+            datenbankVerbindung = new SQLiteAsyncConnection(Konstanten.DatabasePath, Konstanten.Flags);
         }
     }
 

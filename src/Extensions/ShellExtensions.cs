@@ -10,7 +10,7 @@ namespace GALTEBEX.CheckInApp.Extensions
         /// Shows the popup through the dispatcher, so it may open after this returns; the popup
         /// itself is returned as the handle.
         /// </summary>
-        public static IDisposable ShowLadeanzeigePopup(this Shell shell, string titel = "Lädt...")
+        public static IDisposable ShowLadeanzeigePopup(this Shell shell, string titel = LadeanzeigePopup.DefaultTitle)
         {
             var loadingDialog = new LadeanzeigePopup
             {

@@ -21,7 +21,7 @@ public class ObservableBild : ObservableObject
     public ObservableBild(Bild bild)
     {
         this._bild = bild;
-        var path = Path.Combine(FileSystem.AppDataDirectory, "bilder", bild.Pfad);
+        var path = Path.Combine(FileSystem.AppDataDirectory, Konstanten.BilderOrdnerName, bild.Pfad);
         if (File.Exists(path))
         {
             this.Source = ImageSource.FromFile(path);

@@ -139,7 +139,7 @@ namespace GALTEBEX.CheckInApp.Services.Anmeldung
             // Es können derzeit alle Bilder geloescht werden.
             try
             {
-                var appDir = Path.Combine(FileSystem.Current.AppDataDirectory, "bilder");
+                var appDir = Path.Combine(FileSystem.Current.AppDataDirectory, Konstanten.BilderOrdnerName);
                 if (Directory.Exists(appDir))
                 {
                     // Alle Dateien im Ordner löschen

@@ -21,7 +21,7 @@ namespace GALTEBEX.CheckInApp.Services.Bilder
         public async Task HoleBildOCRAsync(Bild bild)
         {
             var bildName = bild.Pfad;
-            var localFilePath = Path.Combine(FileSystem.Current.AppDataDirectory, "bilder/" + bildName);
+            var localFilePath = Path.Combine(FileSystem.Current.AppDataDirectory, Konstanten.BilderOrdnerName, bildName);
 
             var ocrErgebnis = await _restService.ErhalteOCRAsync(localFilePath);
 
@@ -72,7 +72,7 @@ namespace GALTEBEX.CheckInApp.Services.Bilder
         public Task<int> LoescheProbenBild(Bild bild)
         {
             var bildName = bild.Pfad;
-            var localFilePath = Path.Combine(FileSystem.AppDataDirectory, "bilder/" + bildName);
+            var localFilePath = Path.Combine(FileSystem.AppDataDirectory, Konstanten.BilderOrdnerName, bildName);
             
             if (System.IO.File.Exists(localFilePath))
                 System.IO.File.Delete(localFilePath);

@@ -128,8 +128,8 @@ namespace GALTEBEX.CheckInApp.Services.Kamera
             if (photo != null)
             {
                 var fileName = photo.FileName;
-                Directory.CreateDirectory(System.IO.Path.Combine(FileSystem.Current.AppDataDirectory, "bilder"));
-                string localFilePath = System.IO.Path.Combine(FileSystem.AppDataDirectory, "bilder/" + fileName);
+                Directory.CreateDirectory(System.IO.Path.Combine(FileSystem.Current.AppDataDirectory, Konstanten.BilderOrdnerName));
+                string localFilePath = System.IO.Path.Combine(FileSystem.AppDataDirectory, Konstanten.BilderOrdnerName, fileName);
 
                 //Meta Daten aufbereiten
                 using Stream sourceStream = await photo.OpenReadAsync();

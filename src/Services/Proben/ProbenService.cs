@@ -126,7 +126,7 @@ namespace GALTEBEX.CheckInApp.Services.Proben
             foreach (var bild in bilder)
             {
                 var dateiname = bild.Pfad;
-                var pfad = Path.Combine(Microsoft.Maui.Storage.FileSystem.Current.AppDataDirectory, "bilder", dateiname);
+                var pfad = Path.Combine(Microsoft.Maui.Storage.FileSystem.Current.AppDataDirectory, Konstanten.BilderOrdnerName, dateiname);
                 await _restService.BildSpeichernAsync(probenNr, dateiname, pfad);
             }
         }

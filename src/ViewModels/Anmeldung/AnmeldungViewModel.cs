@@ -130,7 +130,7 @@ public partial class AnmeldungViewModel : ViewModelBase
                 return;
             }
 
-            using (Shell.Current.ShowLadeanzeigePopup("Lädt..."))
+            using (Shell.Current.ShowLadeanzeigePopup())
             {
                 // Every exception ends up in Fehler, including sync failures and an unknown login
                 // result. The loading popup is still closed by the using block.

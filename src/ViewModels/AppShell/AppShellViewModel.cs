@@ -75,7 +75,7 @@ public partial class AppShellViewModel : ViewModelBase
 
             // The using block closes the loading popup on both success and error, because the
             // try/catch sits inside it.
-            using (Shell.Current.ShowLadeanzeigePopup("Lädt..."))
+            using (Shell.Current.ShowLadeanzeigePopup())
             {
                 // Any sync exception is turned into the same toast and is not rethrown, so the
                 // command does not fault from it.

@@ -89,7 +89,7 @@ public partial class ProbenViewModel : ViewModelBase
         /// Drives ProbenButtonGeklicktAsync: KEINE creates a new sample, any other value sends the
         /// selected ones.
         /// </summary>
-        [ObservableProperty] private string ungesendeteSelectionMode = "KEINE";// KEINE, TEILE, ALLE
+        [ObservableProperty] private string ungesendeteSelectionMode = ProbenCheckboxKonstanten.KEINE;// KEINE, TEILE, ALLE
         
 
         [RelayCommand(CanExecute = nameof(CanExecute))]
@@ -97,7 +97,7 @@ public partial class ProbenViewModel : ViewModelBase
         {
             await AusfuehrenMitBusyFlagAsync(async () =>
             {
-                if (UngesendeteSelectionMode == "KEINE")
+                if (UngesendeteSelectionMode == ProbenCheckboxKonstanten.KEINE)
                 {
                     await NeueProbeAsync();
                 }
@@ -182,7 +182,7 @@ public partial class ProbenViewModel : ViewModelBase
         }
         private async Task ProbenAbsendenAlsFreigegebenAsync()
         {
-            using (Shell.Current.ShowLadeanzeigePopup("Lädt..."))
+            using (Shell.Current.ShowLadeanzeigePopup())
             {
                 try
                 {
@@ -207,7 +207,7 @@ public partial class ProbenViewModel : ViewModelBase
                             }
                         }
                     }
-                    UngesendeteSelectionMode = "KEINE";
+                    UngesendeteSelectionMode = ProbenCheckboxKonstanten.KEINE;
                 }
                 catch (Exception ex)
                 {
@@ -220,7 +220,7 @@ public partial class ProbenViewModel : ViewModelBase
         }
         private async Task ProbenAbsendenAlsGespeichertAsync()
         {
-            using (Shell.Current.ShowLadeanzeigePopup("Lädt..."))
+            using (Shell.Current.ShowLadeanzeigePopup())
             {
                 try
                 {
@@ -247,7 +247,7 @@ public partial class ProbenViewModel : ViewModelBase
                             }
                         }
                     }
-                    UngesendeteSelectionMode = "KEINE";
+                    UngesendeteSelectionMode = ProbenCheckboxKonstanten.KEINE;
                 }
                 catch 
                 {
@@ -293,7 +293,7 @@ public partial class ProbenViewModel : ViewModelBase
             }
             // Only recompute when something was selected, since removal cannot turn KEINE into
             // another mode.
-            if (UngesendeteSelectionMode != "KEINE")
+            if (UngesendeteSelectionMode != ProbenCheckboxKonstanten.KEINE)
             {
                 checkUngesendetToSetSelectionMode();
             }
@@ -364,13 +364,13 @@ public partial class ProbenViewModel : ViewModelBase
                 // recompute afterwards can still give KEINE when every sample is disabled.
                 switch (UngesendeteSelectionMode)
                 {
-                    case "KEINE":
+                    case ProbenCheckboxKonstanten.KEINE:
                         SelectAlleProben();
                         break;
-                    case "TEILE":
+                    case ProbenCheckboxKonstanten.TEILE:
                         SelectAlleProben();
                         break;
-                    case "ALLE":
+                    case ProbenCheckboxKonstanten.ALLE:
                         UnselectAlleProben();
                         break;
                 }
@@ -387,7 +387,7 @@ public partial class ProbenViewModel : ViewModelBase
         /// </summary>
         private void checkUngesendetToSetSelectionMode()
         {
-            var selectionMode = "KEINE";
+            var selectionMode = ProbenCheckboxKonstanten.KEINE;
             bool unselect = false;
             foreach (var probe in UngesendeteProben)
             {
@@ -395,9 +395,9 @@ public partial class ProbenViewModel : ViewModelBase
                 // the mode TEILE.
                 if (!probe.InUISelected && probe.IsEnabled == true)
                 {
-                    if (selectionMode == "ALLE")
+                    if (selectionMode == ProbenCheckboxKonstanten.ALLE)
                     {
-                        selectionMode = "TEILE";
+                        selectionMode = ProbenCheckboxKonstanten.TEILE;
                         break;
                     }
                     unselect = true;
@@ -408,12 +408,12 @@ public partial class ProbenViewModel : ViewModelBase
                 {
                     if (unselect)
                     {
-                        selectionMode = "TEILE";
+                        selectionMode = ProbenCheckboxKonstanten.TEILE;
                         break;
                     }
                     else
                     {
-                        selectionMode = "ALLE";
+                        selectionMode = ProbenCheckboxKonstanten.ALLE;
                         continue;
                     }
                 }
@@ -461,7 +461,7 @@ public partial class ProbenViewModel : ViewModelBase
                         break;
                     }
                 }
-                GesendeteSelectionMode = "KEINE";
+                GesendeteSelectionMode = ProbenCheckboxKonstanten.KEINE;
             });
         }
 
@@ -476,7 +476,7 @@ public partial class ProbenViewModel : ViewModelBase
         /// </summary>
         private bool GesendeteLoeschenErlaubt()
 		{
-			return (CanExecute() && GesendeteSelectionMode != "KEINE");
+			return (CanExecute() && GesendeteSelectionMode != ProbenCheckboxKonstanten.KEINE);
 		}
 
         [RelayCommand(CanExecute = nameof(CanExecute))]
@@ -516,13 +516,13 @@ public partial class ProbenViewModel : ViewModelBase
             {
                 switch (GesendeteSelectionMode)
                 {
-                    case "KEINE":
+                    case ProbenCheckboxKonstanten.KEINE:
                         GesendetSelectAlleProben();
                         break;
-                    case "TEILE":
+                    case ProbenCheckboxKonstanten.TEILE:
                         GesendetSelectAlleProben();
                         break;
-                    case "ALLE":
+                    case ProbenCheckboxKonstanten.ALLE:
                         GesendetUnselectAlleProben();
                         break;
                 }
@@ -535,15 +535,15 @@ public partial class ProbenViewModel : ViewModelBase
         /// </summary>
         private void checkGesendetToSetSelectionMode()
         {
-            var selectionMode = "KEINE";
+            var selectionMode = ProbenCheckboxKonstanten.KEINE;
             bool unselect = false;
             foreach (var probe in GesendeteProben)
             {
                 if (!probe.InUISelected && probe.IsEnabled == true)
                 {
-                    if (selectionMode == "ALLE")
+                    if (selectionMode == ProbenCheckboxKonstanten.ALLE)
                     {
-                        selectionMode = "TEILE";
+                        selectionMode = ProbenCheckboxKonstanten.TEILE;
                         break;
                     }
                     unselect = true;
@@ -553,12 +553,12 @@ public partial class ProbenViewModel : ViewModelBase
                 {
                     if (unselect)
                     {
-                        selectionMode = "TEILE";
+                        selectionMode = ProbenCheckboxKonstanten.TEILE;
                         break;
                     }
                     else
                     {
-                        selectionMode = "ALLE";
+                        selectionMode = ProbenCheckboxKonstanten.ALLE;
                         continue;
                     }
                 }
@@ -571,7 +571,7 @@ public partial class ProbenViewModel : ViewModelBase
         /// </summary>
         [ObservableProperty] 
         [NotifyCanExecuteChangedFor(nameof(GesendeteProbenLoeschenCommand))]
-        private string gesendeteSelectionMode = "KEINE";// KEINE, TEILE, ALLE
+        private string gesendeteSelectionMode = ProbenCheckboxKonstanten.KEINE;// KEINE, TEILE, ALLE
 
         [ObservableProperty] private double _tabWidth;
 

@@ -371,7 +371,7 @@ namespace GALTEBEX.CheckInApp.ViewModels.ProbenDetail
 
                     // The popup is disposed at the end of this if block, so it closes before the
                     // navigation below.
-                    using var popupResult = Shell.Current.ShowLadeanzeigePopup("Lädt...");
+                    using var popupResult = Shell.Current.ShowLadeanzeigePopup();
                     await LadeFotoOCRAsync(bild);
                 }
 
