@@ -12,7 +12,7 @@ namespace GALTEBEX.CheckInApp.Services.Anmeldung
     public class AnmeldungService : IAnmeldungService
     {
         private readonly IRestService _restService;
-        private readonly ISichereLokaleDatenService _sicherereLokaleDatenService;
+        private readonly ISichereLokaleDatenService _sichereLokaleDatenService;
         private readonly IAuthTokenService _authTokenService;
         private readonly EigenschaftBezeichnungenDatabase _eigenschaftsBezeichnungenDatabase;
         private readonly OfflineAnmeldungDatabase _offlineAnmeldungDatabase;
@@ -30,7 +30,7 @@ namespace GALTEBEX.CheckInApp.Services.Anmeldung
             INetzwerkVerbindungService netzwerkVerbindungService,
             IRestService restService,
             IAuthTokenService authTokenService,
-            ISichereLokaleDatenService sicherereLokaleDatenService,
+            ISichereLokaleDatenService sichereLokaleDatenService,
             EigenschaftBezeichnungenDatabase eigenschaftsBezeichnungenDatabase,
             OfflineAnmeldungDatabase offlineAnmeldungDatabase,
             ProbenDatabase probenDatabase,
@@ -41,7 +41,7 @@ namespace GALTEBEX.CheckInApp.Services.Anmeldung
         )
         {
             _restService = restService;
-            _sicherereLokaleDatenService = sicherereLokaleDatenService;
+            _sichereLokaleDatenService = sichereLokaleDatenService;
             _hashingService = hashingService;
             _authTokenService = authTokenService;
             _eigenschaftsBezeichnungenDatabase = eigenschaftsBezeichnungenDatabase;
@@ -84,7 +84,7 @@ namespace GALTEBEX.CheckInApp.Services.Anmeldung
                     if (istGleicherBenutzer && _hashingService.VerifiziereHash(offlineAnmeldung.Passwort, password))
                     {
                         // Wiederholter Login
-                        var gespeicherterToken = await _sicherereLokaleDatenService.GetAuthTokenAsync();
+                        var gespeicherterToken = await _sichereLokaleDatenService.GetAuthTokenAsync();
                         if(gespeicherterToken != null)
                         {
                             _authTokenService.SetzeAuthToken(gespeicherterToken);
@@ -123,7 +123,7 @@ namespace GALTEBEX.CheckInApp.Services.Anmeldung
             neueOfflineAnmeldung.Benutzername = username;
             neueOfflineAnmeldung.Passwort = _hashingService.ErhaltePasswortHash(password);
 
-            await _sicherereLokaleDatenService.SetAuthTokenAsync(anmeldungsToken);
+            await _sichereLokaleDatenService.SetAuthTokenAsync(anmeldungsToken);
             _authTokenService.SetzeAuthToken(anmeldungsToken);
             await _offlineAnmeldungDatabase.SpeichereOfflineAnmeldungAsync(neueOfflineAnmeldung);
 
@@ -143,8 +143,8 @@ namespace GALTEBEX.CheckInApp.Services.Anmeldung
                 if (Directory.Exists(appDir))
                 {
                     // Alle Dateien im Ordner löschen
-                    foreach (var dir in Directory.EnumerateFiles(appDir))
-                        File.Delete(dir);
+                    foreach (var datei in Directory.EnumerateFiles(appDir))
+                        File.Delete(datei);
 
                     // Ordner entfernen.
                     Directory.Delete(appDir);
@@ -154,7 +154,7 @@ namespace GALTEBEX.CheckInApp.Services.Anmeldung
             {
             }
 
-            _sicherereLokaleDatenService.LoescheAuthToken();
+            _sichereLokaleDatenService.LoescheAuthToken();
             _authTokenService.SetzeAuthToken("");
             ProbenInitialisiert(false);
             _nutzerIstEingeloggt = false;

@@ -16,7 +16,7 @@ namespace GALTEBEX.CheckInApp.Services.Konfigurationen
             return _konfigurationenDatabase.ErhalteKonfigurationAsync(key);
         }
 
-        public async Task<bool> SoretierungIstAsc()
+        public async Task<bool> SortierungIstAsc()
         {
             return await ErhalteKonfigurationWertAsync("sortierungIstAsc") == bool.TrueString;
         }

@@ -6,10 +6,10 @@ namespace GALTEBEX.CheckInApp.Services.Navigation
 {
     public class ProbenAppNavigationService : INavigationService
     {
-        IAnmeldungService _lokaleDatenService;
+        IAnmeldungService _anmeldungService;
         public ProbenAppNavigationService(IAnmeldungService service)
         {
-            _lokaleDatenService = service;
+            _anmeldungService = service;
         }
         public Task GoBackAsync()
         {
@@ -18,7 +18,7 @@ namespace GALTEBEX.CheckInApp.Services.Navigation
 
         public Task GeheZuMainRoute()
         {
-            bool nutzerIstEingeloggt = _lokaleDatenService.NutzerIstEingeloggt();
+            bool nutzerIstEingeloggt = _anmeldungService.NutzerIstEingeloggt();
 
             if (nutzerIstEingeloggt)
                 return NavigateToAsync("//Main/Probenerfassung");
@@ -42,7 +42,7 @@ namespace GALTEBEX.CheckInApp.Services.Navigation
         {
             if(relativeOrAbsoluteRoute.Contains("Anmeldung"))
                 return true;
-            return _lokaleDatenService.NutzerIstEingeloggt();
+            return _anmeldungService.NutzerIstEingeloggt();
         }
 
         public Task PopAsync()

@@ -133,26 +133,26 @@ namespace GALTEBEX.CheckInApp.Services.Proben
 
         public async Task<Probe> ProbeAbsendenAlsGespeichertAsync(Probe probe)
         {
-            var aktualisierteprobe = await _restService.ProbeSpeichernAsync(probe);
+            var aktualisierteProbe = await _restService.ProbeSpeichernAsync(probe);
 
             var bilder = await _bilderService.ErhalteProbenBilderAsync(probe.ProbenNr);
 
             await SpeichereBilderAsync(probe);
-            await SpeichereProbeAsync(aktualisierteprobe);
+            await SpeichereProbeAsync(aktualisierteProbe);
             await _bilderService.LoescheAlleProbenBilderAsync(bilder);
-            return aktualisierteprobe;
+            return aktualisierteProbe;
         }
         public async Task<Probe> ProbeAbsendenAlsFreigegebenAsync(Probe probe)
         {
-            var aktualisierteprobe = await _restService.ProbeSpeichernAsync(probe);
+            var aktualisierteProbe = await _restService.ProbeSpeichernAsync(probe);
 
             var bilder = await _bilderService.ErhalteProbenBilderAsync(probe.ProbenNr);
 
             await SpeichereBilderAsync(probe);
-            aktualisierteprobe = await _restService.ProbeFreigebenAsync(aktualisierteprobe);
-            await SpeichereProbeAsync(aktualisierteprobe);
+            aktualisierteProbe = await _restService.ProbeFreigebenAsync(aktualisierteProbe);
+            await SpeichereProbeAsync(aktualisierteProbe);
             await _bilderService.LoescheAlleProbenBilderAsync(bilder);
-            return aktualisierteprobe;
+            return aktualisierteProbe;
         }
         public async Task<int> GetAnzahlVerbleibendeProbennummernAsync()
         {

@@ -13,7 +13,7 @@ namespace GALTEBEX.CheckInApp.ViewModels.AppShell;
 public partial class AppShellViewModel : ViewModelBase
 {
     private readonly INavigationService _navigationService;
-    private readonly IAnmeldungService _lokaleDatenService;
+    private readonly IAnmeldungService _anmeldungService;
     private readonly ISynchronisierungService _synchronisierungService;
     private readonly INetzwerkVerbindungService _netzwerkVerbindungService;
     private readonly PopupService _popupService;
@@ -36,7 +36,7 @@ public partial class AppShellViewModel : ViewModelBase
         PopupService popupService) : base(netzwerkVerbindungService)
     {
         _navigationService = navigationService;
-        _lokaleDatenService = anmeldungService;
+        _anmeldungService = anmeldungService;
         _synchronisierungService = synchronisierungService;
         _netzwerkVerbindungService = netzwerkVerbindungService;
         _popupService = popupService;
@@ -56,7 +56,7 @@ public partial class AppShellViewModel : ViewModelBase
         // Navigation to the main route runs only after the logout call has completed.
         await AusfuehrenMitBusyFlagAsync(async () =>
         {
-            await _lokaleDatenService.LogoutAsync(false);
+            await _anmeldungService.LogoutAsync(false);
             await _navigationService.GeheZuMainRoute();
         });
     }

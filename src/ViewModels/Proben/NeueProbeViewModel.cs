@@ -41,9 +41,9 @@ public partial class NeueProbeViewModel : ViewModelBase
     {
         try
         {
-            var t = await _probenService.HoleVorlagenAsync();
-            alleVorlagen = t;
-            Vorlagen = new(t);
+            var vorlagen = await _probenService.HoleVorlagenAsync();
+            alleVorlagen = vorlagen;
+            Vorlagen = new(vorlagen);
         }
         catch
         {

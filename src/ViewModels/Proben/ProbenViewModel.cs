@@ -123,10 +123,10 @@ public partial class ProbenViewModel : ViewModelBase
                 Probe? probe = null;
                 if (await _probenService.HatVorlagenAsync())// es wurden Proben Templates zur verfügung gestellt
                 {
-                    NeueProbeViewModel proben = new NeueProbeViewModel(_probenService, _netzwerkVerbindungService);
+                    NeueProbeViewModel neueProbeViewModel = new NeueProbeViewModel(_probenService, _netzwerkVerbindungService);
 
                     // A null result from the template popup means no sample is created.
-                    probe = (Probe?)await _popupService.ShowPopupAsync<NeueProbeViewModel>(proben);
+                    probe = (Probe?)await _popupService.ShowPopupAsync<NeueProbeViewModel>(neueProbeViewModel);
     
                 }
                 else
@@ -188,13 +188,13 @@ public partial class ProbenViewModel : ViewModelBase
                 {
                     // Erstelle eine Kopie der Liste, um eine InvalidOperationException zu vermeinden
                     var observableProben = UngesendeteProben.ToList();
-                    foreach (var _observableprobe in observableProben)
+                    foreach (var observableProbe in observableProben)
                     {
-                        if (_observableprobe.InUISelected)
+                        if (observableProbe.InUISelected)
                         {
 
 
-                            var probe = _observableprobe.ErhalteProbe();
+                            var probe = observableProbe.ErhalteProbe();
                             probe = await _probenService.ProbeAbsendenAlsFreigegebenAsync(probe);
                             // A sample moves to the sent list only if the service reports it
                             // released. Otherwise it stays in the unsent list.
@@ -203,7 +203,7 @@ public partial class ProbenViewModel : ViewModelBase
 
                                 var newProbe = new ObservableProbe(probe);
                                 GesendeteProben.Add(newProbe);
-                                UngesendeteProben.Remove(_observableprobe);
+                                UngesendeteProben.Remove(observableProbe);
                             }
                         }
                     }
@@ -227,14 +227,14 @@ public partial class ProbenViewModel : ViewModelBase
                     // Erstelle eine Kopie der Liste, um eine InvalidOperationException zu vermeinden
                     var observableProben = UngesendeteProben.ToList();
 
-                    foreach (var _observableprobe in observableProben)
+                    foreach (var observableProbe in observableProben)
                     {
 
 
-                        if (_observableprobe.InUISelected)
+                        if (observableProbe.InUISelected)
                         {
 
-                            var probe = _observableprobe.ErhalteProbe();
+                            var probe = observableProbe.ErhalteProbe();
                             probe = await _probenService.ProbeAbsendenAlsGespeichertAsync(probe);
                             // Here the check is on gesendet, not freigegeben, because this path
                             // sends without releasing.
@@ -243,7 +243,7 @@ public partial class ProbenViewModel : ViewModelBase
 
                                 var newProbe = new ObservableProbe(probe);
                                 GesendeteProben.Add(newProbe);
-                                UngesendeteProben.Remove(_observableprobe);
+                                UngesendeteProben.Remove(observableProbe);
                             }
                         }
                     }

@@ -7,8 +7,8 @@ namespace GALTEBEX.CheckInApp.Pages.ProbenDetail.ProbenDetailFormular
 	{
 		private bool twoColumns;
 		private global::Microsoft.Maui.Controls.Grid Heading;
-		private global::Microsoft.Maui.Controls.ScrollView SingleColumn;
-		private global::Microsoft.Maui.Controls.ScrollView TwoColumns;
+		private global::Microsoft.Maui.Controls.ScrollView SingleColumnContainer;
+		private global::Microsoft.Maui.Controls.ScrollView TwoColumnsContainer;
 		private global::Microsoft.Maui.Controls.ContentView Probenformular;
 		
 		/// <summary>
@@ -20,8 +20,8 @@ namespace GALTEBEX.CheckInApp.Pages.ProbenDetail.ProbenDetailFormular
 			global::Microsoft.Maui.Controls.ScrollView container;
 			// Reuse a container that was already built. New field views are created only for a new
 			// layout, so the two layouts never share a view instance.
-			if (twoColumns && TwoColumns != null) container = TwoColumns;
-			else if (!twoColumns && SingleColumn != null) container = SingleColumn;
+			if (twoColumns && TwoColumnsContainer != null) container = TwoColumnsContainer;
+			else if (!twoColumns && SingleColumnContainer != null) container = SingleColumnContainer;
 			else {
 			var eBeschreibung = new GALTEBEX.CheckInApp.Pages.ProbenDetail.ProbenDetailFormular.StringEingabe().Bind (global::Microsoft.Maui.Controls.BindableObject.BindingContextProperty, "Beschreibung");
 			var eEigenschaften1 = new GALTEBEX.CheckInApp.Pages.ProbenDetail.ProbenDetailFormular.StringEingabe().Bind (global::Microsoft.Maui.Controls.BindableObject.BindingContextProperty, "Eigenschaften1");
@@ -128,7 +128,7 @@ namespace GALTEBEX.CheckInApp.Pages.ProbenDetail.ProbenDetailFormular
 				}
 			};
 			// Stored so that a later switch back to two columns reuses this container.
-			TwoColumns = container;
+			TwoColumnsContainer = container;
 			}
 			else
 			{
@@ -155,7 +155,7 @@ namespace GALTEBEX.CheckInApp.Pages.ProbenDetail.ProbenDetailFormular
 					ePreisBemerkung,
 				}
 			};
-			SingleColumn = container;
+			SingleColumnContainer = container;
 			}
 			}
 			// Unhook the outgoing container first. It is unloaded when replaced, and its handler
