@@ -71,11 +71,6 @@ public class OCRWord
                 }
             }
 
-            var minXint = Convert.ToInt32(minX);
-            var minYint = Convert.ToInt32(minY);
-            var maxXint = Convert.ToInt32(maxX);
-            var maxYint = Convert.ToInt32(maxY);
-
             // Rotation follows the first edge, from corner 0 to corner 1; for example (0,0) to
             // (10,10) gives 45.
             this.rotation = this.CalculeAngle(new PointF(boundingBox[0], boundingBox[1]),

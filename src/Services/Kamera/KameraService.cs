@@ -36,14 +36,14 @@ namespace GALTEBEX.CheckInApp.Services.Kamera
                 return original.Height;
             }
 
-            return (int)Math.Round((float)breite / original.Width * original.Height, MidpointRounding.AwayFromZero);
+            return (int)Math.Round(breite / original.Width * original.Height, MidpointRounding.AwayFromZero);
         }
 
         private static async Task<byte[]> BildSkalierenAsync(Bitmap original, int breite, int hoehe, int qualitaet)
         {
             using var memoStream = new System.IO.MemoryStream();
 
-            using var resizedMap = Bitmap.CreateScaledBitmap(original, (int)breite, (int)hoehe, false);
+            using var resizedMap = Bitmap.CreateScaledBitmap(original, breite, hoehe, false);
 
             if (resizedMap != null)
             {

@@ -18,9 +18,7 @@ namespace GALTEBEX.CheckInApp.Services.Navigation
 
         public Task GeheZuMainRoute()
         {
-            bool nutzerIstEingeloggt = _anmeldungService.NutzerIstEingeloggt();
-
-            if (nutzerIstEingeloggt)
+            if (_anmeldungService.NutzerIstEingeloggt())
                 return NavigateToAsync("//Main/Probenerfassung");
             else
                 return NavigateToAsync("//Anmeldung");

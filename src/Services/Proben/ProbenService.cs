@@ -161,8 +161,7 @@ namespace GALTEBEX.CheckInApp.Services.Proben
 
         private async Task AktualisiereVerbleibendeProbennummernAsync()
         {
-            int verbleibendeProbennummern = await _probenDatabase.ErhalteVerbleibendeProbenNummernAsync();
-            _appShellViewModel.VerbleibendeProbennummern = verbleibendeProbennummern;
+            _appShellViewModel.VerbleibendeProbennummern = await _probenDatabase.ErhalteVerbleibendeProbenNummernAsync();
         }
     }
 }

@@ -233,7 +233,7 @@ namespace GALTEBEX.CheckInApp.ViewModels.ProbenDetail
             foreach (var element in arr)
             {
                 // A null value is matched as "", so a required field with no value fails.
-                if (element.Regex != null && !Regex.IsMatch((string)element.Wert ?? "", element.Regex))
+                if (element.Regex != null && !Regex.IsMatch(element.Wert ?? "", element.Regex))
                 {
                     return false;
                 }
@@ -487,9 +487,7 @@ namespace GALTEBEX.CheckInApp.ViewModels.ProbenDetail
                     // for this sample's number first and shown afterwards.
                     if (jpgFoto.Length > 0)
                     {
-                        ObservableBild oBild;
-                        oBild = new ObservableBild(await _bilderService.SpeichereProbenBildAsync(ursprunglicheProbe.ProbenNr, jpgFoto));
-                        bilder.Add(oBild);
+                        Bilder.Add(new ObservableBild(await _bilderService.SpeichereProbenBildAsync(ursprunglicheProbe.ProbenNr, jpgFoto)));
                     }
                 }
                 catch (Exception e)

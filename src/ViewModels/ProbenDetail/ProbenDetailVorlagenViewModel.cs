@@ -119,7 +119,7 @@ namespace GALTEBEX.CheckInApp.ViewModels.ProbenDetail
             _netzwerkVerbindungService = netzwerkVerbindungService;
             _navigationService = navigationService;
 
-            var s = new SharpnadoTabWidthHelper(2, value =>
+            _ = new SharpnadoTabWidthHelper(2, value =>
             {
                 TabWidth = value;
             });
