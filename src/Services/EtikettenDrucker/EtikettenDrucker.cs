@@ -60,15 +60,14 @@ namespace GALTEBEX.CheckInApp.Services.EtikettenDrucker
             }
 
             const string font = "7";
-            var probennummerS = probennummer;
             var labelZpl = string.Concat(
                 "! 0 200 200 750 1\r\n",
                 "ON-FEED IGNORE\r\n",
                 "IMAGE XOR\r\n",
                 "BOX 100 0 310 10 30\r\n", // Umrandung
-                $"T {font} 0 100 5  {probennummerS}\r\n", // T <Font> <X> <Y> <Text>
+                $"T {font} 0 100 5  {probennummer}\r\n", // T <Font> <X> <Y> <Text>
                 "BT 7 0 2\r\n", // Setting the left bar to be 2 dots wide (this is the barcode border)
-                $"BARCODE 128 1 2 125 100 -40 N{probennummerS}\r\n", // 128 Barcode <Rotation> <width> <Ratio (one wide bar is this wide compared to a bar)> <height> <x> <y> {Text}
+                $"BARCODE 128 1 2 125 100 -40 N{probennummer}\r\n", // 128 Barcode <Rotation> <width> <Ratio (one wide bar is this wide compared to a bar)> <height> <x> <y> {Text}
                 "PRINT\r\n"
             );
 

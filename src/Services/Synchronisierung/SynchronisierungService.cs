@@ -42,8 +42,8 @@ namespace GALTEBEX.CheckInApp.Services.Synchronisierung
 
         public async Task SynchronisierenAsync()
         {
-            int ungeseendeProben = await _probenDatabase.ErhalteUngesendeteProbenCountAsync();
-            var ergebnis = await _restService.SynchronisierenAsync(ungeseendeProben);
+            int ungesendeteProben = await _probenDatabase.ErhalteUngesendeteProbenCountAsync();
+            var ergebnis = await _restService.SynchronisierenAsync(ungesendeteProben);
             var nummern = new List<ReservierteProbenNummer>();
             ergebnis.Proben.ReservierteProbenNummern.ForEach(x => nummern.Add(new(x)));
 
@@ -52,8 +52,7 @@ namespace GALTEBEX.CheckInApp.Services.Synchronisierung
             await _probenDatabase.SpeichereReservierteProbenNummernAsync(nummern);
             await _eigenschaftBezeichnungenDatabase.SpeichereEigenschaftBezeichnungenAsync(ergebnis.Proben.EigenschaftBezeichnungen);
 
-            int verbleibendeProbennummern = await _probenDatabase.ErhalteVerbleibendeProbenNummernAsync();
-            AppShellViewModel.VerbleibendeProbennummern = verbleibendeProbennummern;
+            AppShellViewModel.VerbleibendeProbennummern = await _probenDatabase.ErhalteVerbleibendeProbenNummernAsync();
             await SetLetzteSynchronisierungAsync(DateTime.Now);
         }
 
