@@ -8,7 +8,7 @@ namespace GALTEBEX.CheckInApp;
 public partial class AppShell : Shell
 {
     INavigationService _navigationService;
-    IAnmeldungService _lokaleDatenService;
+    IAnmeldungService _anmeldungService;
     AppShellViewModel vm;
 
     public Dictionary<string, Type> Routes { get; private set; } = new();
@@ -18,7 +18,7 @@ public partial class AppShell : Shell
         InitializeComponent();
 
         _navigationService = navigationService;
-        _lokaleDatenService = anmeldungService;
+        _anmeldungService = anmeldungService;
 
 
         RegisterRoutes();
@@ -47,7 +47,7 @@ public partial class AppShell : Shell
 
         // Fields are assigned only after InitializeComponent, so this guard skips any navigation
         // raised before the constructor finishes.
-        if (_navigationService != null && _lokaleDatenService != null)
+        if (_navigationService != null && _anmeldungService != null)
         {
 
             string target = args.Target.Location.ToString();

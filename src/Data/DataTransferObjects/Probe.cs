@@ -80,9 +80,9 @@ namespace GALTEBEX.CheckInApp.Data.DataTransferObjects
         /// <summary>
         /// Copies all persisted fields, including ProbenNr and the send state.
         /// </summary>
-        public Probe(Probe _probe)
+        public Probe(Probe probe)
         {
-            UebernehmeWerte(_probe);
+            UebernehmeWerte(probe);
         }
 
         /// <summary>
@@ -122,32 +122,32 @@ namespace GALTEBEX.CheckInApp.Data.DataTransferObjects
         /// Copies every persisted field, including the key, so saving the target writes over the
         /// source's row. Null text from the source is copied as null.
         /// </summary>
-        public void UebernehmeWerte(Probe _probe)
+        public void UebernehmeWerte(Probe probe)
         {
-            Bezeichnung = _probe.Bezeichnung;            
-            Eigenschaften1 = _probe.Eigenschaften1;
-            Eigenschaften2 = _probe.Eigenschaften2;
-            Eigenschaften3 = _probe.Eigenschaften3;
-            Eigenschaften4 = _probe.Eigenschaften4;
-            Eigenschaften5 = _probe.Eigenschaften5;
-            Herstellungsdatum = _probe.Herstellungsdatum;
-            MHD = _probe.MHD;
-            Lieferant = _probe.Lieferant;
-            Lieferdatum = _probe.Lieferdatum;
-            DatumProbenziehung = _probe.DatumProbenziehung;
-            ZeitpunktProbenziehung = _probe.ZeitpunktProbenziehung;
-            Temperatur = _probe.Temperatur;
-            AlternativerOrtDerProbenziehung = _probe.AlternativerOrtDerProbenziehung;
-            Stelle = _probe.Stelle;
-            ProbenHinweisExtern = _probe.ProbenHinweisExtern;
-            ProbenpreisBemerkung = _probe.ProbenpreisBemerkung;
-            Mischprobe = _probe.Mischprobe;
-            MischprobeMusterAnzahl = _probe.MischprobeMusterAnzahl;
-            ProbenNr = _probe.ProbenNr;
-            VorlagenNr = _probe.VorlagenNr;
-            angelegtAm = _probe.angelegtAm;
-            freigegeben = _probe.freigegeben;
-            gesendet = _probe.gesendet;
+            Bezeichnung = probe.Bezeichnung;            
+            Eigenschaften1 = probe.Eigenschaften1;
+            Eigenschaften2 = probe.Eigenschaften2;
+            Eigenschaften3 = probe.Eigenschaften3;
+            Eigenschaften4 = probe.Eigenschaften4;
+            Eigenschaften5 = probe.Eigenschaften5;
+            Herstellungsdatum = probe.Herstellungsdatum;
+            MHD = probe.MHD;
+            Lieferant = probe.Lieferant;
+            Lieferdatum = probe.Lieferdatum;
+            DatumProbenziehung = probe.DatumProbenziehung;
+            ZeitpunktProbenziehung = probe.ZeitpunktProbenziehung;
+            Temperatur = probe.Temperatur;
+            AlternativerOrtDerProbenziehung = probe.AlternativerOrtDerProbenziehung;
+            Stelle = probe.Stelle;
+            ProbenHinweisExtern = probe.ProbenHinweisExtern;
+            ProbenpreisBemerkung = probe.ProbenpreisBemerkung;
+            Mischprobe = probe.Mischprobe;
+            MischprobeMusterAnzahl = probe.MischprobeMusterAnzahl;
+            ProbenNr = probe.ProbenNr;
+            VorlagenNr = probe.VorlagenNr;
+            angelegtAm = probe.angelegtAm;
+            freigegeben = probe.freigegeben;
+            gesendet = probe.gesendet;
         }
     }
 }

@@ -12,16 +12,16 @@ namespace GALTEBEX.CheckInApp.Extensions.BindingConverter
     /// </summary>
     public class UnselectAlleIsEnabledConverter : IValueConverter
     {
-        public object Convert(object values, Type targetType, object parameter, CultureInfo culture)
+        public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            if (values == null)
+            if (value == null)
             {
                 return false;
             }
 
             // The bound value must be an ObservableCollection of ObservableProbe; any other type
             // throws InvalidCastException.
-            var proben = (ObservableCollection<ObservableProbe>)values;
+            var proben = (ObservableCollection<ObservableProbe>)value;
 
             foreach (var probe in proben)
             {
@@ -33,7 +33,7 @@ namespace GALTEBEX.CheckInApp.Extensions.BindingConverter
             return true;
         }
 
-        public object ConvertBack(object value, Type targetTypes, object parameter, CultureInfo culture)
+        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
             return null;
         }

@@ -43,7 +43,7 @@ public class ObservableBild : ObservableObject
         }
     }
 
-    private bool ocrErgebnis;
+    private bool _hatOCRErgebnis;
 
     public string OCRErgebnis
     {
@@ -60,10 +60,10 @@ public class ObservableBild : ObservableObject
 
     public bool HatOCRErgebnis
     {
-        get => ocrErgebnis;
+        get => _hatOCRErgebnis;
         set
         {
-            ocrErgebnis = value;
+            _hatOCRErgebnis = value;
             OnPropertyChanged(nameof(HatOCRErgebnis));
         }
     }

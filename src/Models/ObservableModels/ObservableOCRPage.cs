@@ -10,18 +10,18 @@ namespace GALTEBEX.CheckInApp.Models.ObservableModels;
 /// </summary>
 public class ObservableOCRPage : ObservableObject
 {
-    private readonly OCRPage _text;
+    private readonly OCRPage _ocrPage;
     private Color _farbe = Colors.Red;
 
-    public ObservableOCRPage(OCRPage text)
+    public ObservableOCRPage(OCRPage ocrPage)
     {
-        _text = text;
+        _ocrPage = ocrPage;
     }
 
     public List<OCRLine> lines
     {
-        get => _text.lines;
-        set => SetProperty(_text.lines, value, _text, (u, n) => u.lines = n);
+        get => _ocrPage.lines;
+        set => SetProperty(_ocrPage.lines, value, _ocrPage, (u, n) => u.lines = n);
     }
 
     public Color Farbe

@@ -13,7 +13,7 @@ public class ObservableProbe : ObservableObject
     private bool _inUISelected;
     private bool _isEnabled = true;
 
-    private int _ProbenNr;
+    private int _probenNr;
     private DateTime _angelegtAm;
     private bool _freigegeben;
     private bool _gesendet;
@@ -107,10 +107,10 @@ public class ObservableProbe : ObservableObject
 
     public int ProbenNr
     {
-        get => _ProbenNr;
+        get => _probenNr;
         set
         {
-            _ProbenNr = value;
+            _probenNr = value;
             // SetProperty compares against the record, not the field, so a notification fires only
             // when the Probe's value changes.
             SetProperty(_probe.ProbenNr, value, _probe, (u, n) => u.ProbenNr = n);

@@ -3,7 +3,7 @@ using GALTEBEX.CheckInApp.ViewModels.AppShell;
 namespace GALTEBEX.CheckInApp.Pages.Proben;
 
 public partial class ProbeSendenPopup {
-	public static string FREIGEBEBEN = "FREIGEBEBEN"; //Option: Senden und freigeben
+	public static string FREIGEGEBEN = "FREIGEGEBEN"; //Option: Senden und freigeben
 	public static string GESPEICHERT = "GESPEICHERT"; //Option: Nur senden
 	public static string ABGEBROCHEN = "ABGEBROCHEN";
 
@@ -19,6 +19,6 @@ public partial class ProbeSendenPopup {
 
 	private void SchliessePopupMitErgebnis(object sender, EventArgs e) {
 		// The switch starts on, so release is the default.
-		Close(freigebenToggle.IsToggled ? FREIGEBEBEN : GESPEICHERT);
+		Close(freigebenToggle.IsToggled ? FREIGEGEBEN : GESPEICHERT);
 	}
 }

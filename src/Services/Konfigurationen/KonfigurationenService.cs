@@ -28,11 +28,11 @@ namespace GALTEBEX.CheckInApp.Services.Konfigurationen
         {
             var konfiguration = await _konfigurationenDatabase.ErhalteKonfigurationAsync(schluessel);
 
-            var webserviceUrl = konfiguration?.wert;
-            if (string.IsNullOrEmpty(webserviceUrl))
+            var wert = konfiguration?.wert;
+            if (string.IsNullOrEmpty(wert))
                 return null;
 
-            return webserviceUrl;
+            return wert;
         }
 
         public async Task<Konfiguration> SpeichereKonfiguration(string schluessel, string wert)

@@ -165,7 +165,7 @@ public partial class ProbenViewModel : ViewModelBase
                 var message = (string?)await Shell.Current.ShowPopupAsync(popup);
                 // A null message means the popup was closed without a choice.
                 if (message == null) { return; }
-                if (message == ProbeSendenPopup.FREIGEBEBEN)
+                if (message == ProbeSendenPopup.FREIGEGEBEN)
                 {
                     await ProbenAbsendenAlsFreigegebenAsync();
                 }

@@ -10,23 +10,23 @@ namespace GALTEBEX.CheckInApp.Pages.ProbenDetail.ProbenDetailFormular
 		/// </summary>
 		public StringEingabe()
 		{
-			var grid = Komponenten.FormularKomponenten.ErhalteEingabeGrid();
+			var eingabeGrid = Komponenten.FormularKomponenten.ErhalteEingabeGrid();
 			var label = Komponenten.FormularKomponenten.ErhalteLabel();
-			var eingabeGrid = Komponenten.FormularKomponenten.ErhalteEingabefeldWrapper();
+			var eingabeFeldWrapper = Komponenten.FormularKomponenten.ErhalteEingabefeldWrapper();
 			var warnungsButton = Komponenten.FormularKomponenten.ErhalteWarnungsButton();
 			// The warning marker sits in the wrapper's narrow column 1; the entry added below
 			// stays in column 0.
-			eingabeGrid.Add(warnungsButton.Column(1));
+			eingabeFeldWrapper.Add(warnungsButton.Column(1));
 			var eingabe = new Entry { TextColor = Colors.Black, MaxLength=255 };
 			eingabe.Bind(Entry.TextProperty, "Wert");
 			// Once this binding resolves, TextLaenge replaces the initial cap of 255.
 			eingabe.Bind(InputView.MaxLengthProperty, "TextLaenge");
-			eingabeGrid.Add(eingabe);
+			eingabeFeldWrapper.Add(eingabe);
 			var lupenButton = Komponenten.FormularKomponenten.ErhalteLupenButton();
-			grid.Add(label.ColumnSpan(2));
-			grid.Add(eingabeGrid.Row(1));
-			grid.Add(lupenButton.Column(1).Row(1));
-			Content = grid;
+			eingabeGrid.Add(label.ColumnSpan(2));
+			eingabeGrid.Add(eingabeFeldWrapper.Row(1));
+			eingabeGrid.Add(lupenButton.Column(1).Row(1));
+			Content = eingabeGrid;
 		}
 	}
 }

@@ -10,21 +10,21 @@ namespace GALTEBEX.CheckInApp.Pages.ProbenDetail.ProbenDetailFormular
         /// </summary>
         public TextfieldEingabe()
         {
-            var grid = Komponenten.FormularKomponenten.ErhalteEingabeGrid();
+            var eingabeGrid = Komponenten.FormularKomponenten.ErhalteEingabeGrid();
             var label = Komponenten.FormularKomponenten.ErhalteLabel();
-            var eingabeGrid = Komponenten.FormularKomponenten.ErhalteEingabefeldWrapper();
+            var eingabeFeldWrapper = Komponenten.FormularKomponenten.ErhalteEingabefeldWrapper();
             var warnungsButton = Komponenten.FormularKomponenten.ErhalteWarnungsButton();
-            eingabeGrid.Add(warnungsButton.Column(1));
+            eingabeFeldWrapper.Add(warnungsButton.Column(1));
             // TextChanges lets the editor grow in height as lines are added; the wrapper's 45
             // minimum keeps a floor.
             var eingabe = new Editor { AutoSize = EditorAutoSizeOption.TextChanges, TextColor = Colors.Black, FontSize = 18 };
             eingabe.Bind(Entry.TextProperty, "Wert");
-            eingabeGrid.Add(eingabe);
+            eingabeFeldWrapper.Add(eingabe);
             var lupenButton = Komponenten.FormularKomponenten.ErhalteLupenButton();
-            grid.Add(label.ColumnSpan(2));
-            grid.Add(eingabeGrid.Row(1));
-            grid.Add(lupenButton.Column(1).Row(1));
-            Content = grid;
+            eingabeGrid.Add(label.ColumnSpan(2));
+            eingabeGrid.Add(eingabeFeldWrapper.Row(1));
+            eingabeGrid.Add(lupenButton.Column(1).Row(1));
+            Content = eingabeGrid;
         }
     }
 }

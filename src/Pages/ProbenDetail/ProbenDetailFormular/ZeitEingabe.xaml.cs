@@ -20,21 +20,21 @@ namespace GALTEBEX.CheckInApp.Pages.ProbenDetail.ProbenDetailFormular
 
         public ZeitEingabe()
         {
-            var grid = Komponenten.FormularKomponenten.ErhalteEingabeGrid();
+            var eingabeGrid = Komponenten.FormularKomponenten.ErhalteEingabeGrid();
             var label = Komponenten.FormularKomponenten.ErhalteLabel();
-            var eingabeGrid = Komponenten.FormularKomponenten.ErhalteEingabefeldWrapper();
+            var eingabeFeldWrapper = Komponenten.FormularKomponenten.ErhalteEingabefeldWrapper();
             var warnungsButton = Komponenten.FormularKomponenten.ErhalteWarnungsButton();
-            eingabeGrid.Add(warnungsButton.Column(1));
+            eingabeFeldWrapper.Add(warnungsButton.Column(1));
             var eingabe = new NullableTimePicker { TextColor = Colors.Black, FontSize = 18 };
             eingabe.Bind(NullableTimePicker.NullableTimeProperty, "Wert");
-            eingabeGrid.Add(eingabe);
+            eingabeFeldWrapper.Add(eingabe);
             // Uses the time-specific magnifier, which calls OeffneZeitVorlagenCommand instead of
             // the general template command.
             var lupenButton = Komponenten.FormularKomponenten.ErhalteZeitPickerLupenButton();
-            grid.Add(label.ColumnSpan(2));
-            grid.Add(eingabeGrid.Row(1));
-            grid.Add(lupenButton.Column(1).Row(1));
-            Content = grid;
+            eingabeGrid.Add(label.ColumnSpan(2));
+            eingabeGrid.Add(eingabeFeldWrapper.Row(1));
+            eingabeGrid.Add(lupenButton.Column(1).Row(1));
+            Content = eingabeGrid;
         }
     }
 }
