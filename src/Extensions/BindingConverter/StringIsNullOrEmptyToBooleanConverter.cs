@@ -24,7 +24,7 @@ namespace GALTEBEX.CheckInApp.Extensions.BindingConverter
 
         public object ConvertBack(
             object value,
-            Type targetTypes,
+            Type targetType,
             object parameter,
             CultureInfo culture)
             => "";
