@@ -12,7 +12,7 @@ namespace GALTEBEX.CheckInApp.Services.Bilder
         private IRestService _restService;
         private BilderDatabase _bilderDatabase;
 
-        public BilderService(IRestService restService, ISichereLokaleDatenService lokaleDatenService, BilderDatabase bilderDatabase)
+        public BilderService(IRestService restService, ISichereLokaleDatenService sichereLokaleDatenService, BilderDatabase bilderDatabase)
         {
             _restService = restService;
             _bilderDatabase = bilderDatabase;

@@ -34,7 +34,7 @@ public partial class OCRKasten : ContentView
 	private const double RectangleAktuellSelektiertOpacity = 0.7;
 	
 	private Dictionary<OCRWord, Rectangle> _rectangles;
-	private OCRWord _ocrWord;
+	private OCRWord _ausgewaehltesWort;
 	private readonly ICommand _wortKlickCommand;
 
 	public OCRKasten()
@@ -48,7 +48,7 @@ public partial class OCRKasten : ContentView
 		var absoluteLayout = new AbsoluteLayout();
 		_rectangles = new Dictionary<OCRWord, Rectangle>();
 		// A word selected among the previous boxes is not among the new ones.
-		_ocrWord = null;
+		_ausgewaehltesWort = null;
 
 		foreach (var zeile in lines)
 		{
@@ -92,11 +92,11 @@ public partial class OCRKasten : ContentView
 	{
 		var aktion = KastenClickedAktion.Hinzufuegen;
 			
-		if (_ocrWord is null)
+		if (_ausgewaehltesWort is null)
 			aktion = KastenClickedAktion.Hinzufuegen;
-		else if (ReferenceEquals(_ocrWord, ocrWord))
+		else if (ReferenceEquals(_ausgewaehltesWort, ocrWord))
 			aktion = KastenClickedAktion.Entfernen;
-		else if (_ocrWord is not null)
+		else if (_ausgewaehltesWort is not null)
 			aktion = KastenClickedAktion.Hinzufuegen;
 		
 		var args = new KastenClickedArgs(ocrWord, aktion);
@@ -106,22 +106,22 @@ public partial class OCRKasten : ContentView
 		if (args.Cancel)
 			return;
 		
-		if (_ocrWord is null)
+		if (_ausgewaehltesWort is null)
 		{
 			_rectangles[ocrWord].Opacity = RectangleAktuellSelektiertOpacity;
-			_ocrWord = ocrWord;
+			_ausgewaehltesWort = ocrWord;
 		}
-		else if (ReferenceEquals(_ocrWord, ocrWord))
+		else if (ReferenceEquals(_ausgewaehltesWort, ocrWord))
 		{
 			_rectangles[ocrWord].Opacity = RectangleOpacity;
-			_ocrWord = null;
+			_ausgewaehltesWort = null;
 		}
-		else if (_ocrWord is not null)
+		else if (_ausgewaehltesWort is not null)
 		{
 			// Dim the old word first so only one box keeps the stronger opacity.
-			_rectangles[_ocrWord].Opacity = RectangleOpacity;
+			_rectangles[_ausgewaehltesWort].Opacity = RectangleOpacity;
 			_rectangles[ocrWord].Opacity = RectangleAktuellSelektiertOpacity;
-			_ocrWord = ocrWord;
+			_ausgewaehltesWort = ocrWord;
 		}
 	}
 
